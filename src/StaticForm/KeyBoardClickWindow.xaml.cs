@@ -1,0 +1,142 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace MouseComboDevice360King.StaticForm
+{
+    /// <summary>
+    /// KeyBoardClickWindow.xaml 的交互逻辑
+    /// </summary>
+    public partial class KeyBoardClickWindow : Window
+    {
+
+
+
+        MouseComboDevice360King.MvvM.Model.KeyBoardClickModels ClickModels;
+
+
+        public event Action<MouseComboDevice360King.MvvM.Model.KeyBoardClickModels> ConfirmChange;
+
+        /// <summary>
+        /// 构造函数
+        /// </summary>
+        /// <param name="clickModels">要赋值的参数 可不传</param>
+        public KeyBoardClickWindow(MouseComboDevice360King.MvvM.Model.KeyBoardClickModels clickModels = null)
+        {
+            InitializeComponent();
+
+            System.Windows.Input.InputMethod.SetIsInputMethodEnabled(tbxms, false);
+
+            this.tbxms.PreviewTextInput += new System.Windows.Input.TextCompositionEventHandler(Tbxms_PreviewTextInput);
+
+            if (clickModels != null)
+            {
+                ClickModels = clickModels;
+            }
+            else
+            {
+                ClickModels = new MvvM.Model.KeyBoardClickModels();
+            }
+
+            CbxMovement.ItemsSource = AssemblyInfoHelpBase.ListMouseButtonClickMovementArray;
+
+            this.Loaded += KeyBoardClickWindow_Loaded;
+
+
+        }
+
+        #region 事件
+
+
+        private void Tbxms_PreviewTextInput(object sender, TextCompositionEventArgs e)
+        {
+            try
+            {
+                System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex("^[0-9]+$"); //只允许输入数字
+                e.Handled = !regex.IsMatch(e.Text);
+            }
+            catch
+            {
+
+            }
+        }
+
+
+        private void Border_MouseDown(object sender, MouseButtonEventArgs e)
+        {
+            try
+            {
+                base.DragMove();
+            }
+            catch
+            {
+
+            }
+        }
+
+        private void BtnShutdown_Click(object sender, RoutedEventArgs e)
+        {
+            this.Close();
+        }
+
+        private void btnCancel_Click(object sender, RoutedEventArgs e)
+        {
+            this.Close();
+        }
+
+        private void btnConfirm_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                ClickModels.MovementEnumType = (GlobalEnumHelpBase.MouseButtonClickMovementEnum)CbxMovement.SelectedIndex;
+                ClickModels.IsLeftCtrl = (cbx1.IsChecked ?? false);
+                ClickModels.IsRightCtrl = (cbx2.IsChecked ?? false);
+                ClickModels.IsLeftShift = (cbx3.IsChecked ?? false);
+                ClickModels.IsRightShift = (cbx4.IsChecked ?? false);
+                ClickModels.IsLeftAlt = (cbx5.IsChecked ?? false);
+                ClickModels.IsRightAlt = (cbx6.IsChecked ?? false);
+                ClickModels.IsLeftWin = (cbx7.IsChecked ?? false);
+                ClickModels.IsRightWin = (cbx8.IsChecked ?? false);
+                int.TryParse(tbxms.Text, out int ms);
+                ClickModels.Ms = ms;
+
+                ConfirmChange?.Invoke(ClickModels);
+                Close();
+            }
+            catch
+            {
+
+            }
+        }
+
+        private void TextBlock_KeyDown(object sender, KeyEventArgs e)
+        {
+
+        }
+
+        private void BorderKeyDown_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            BorderKeyDown.Visibility = Visibility.Collapsed;
+            TbxKeyDown.Text = "直接按下键盘按键";
+        }
+
+        private void TbxKeyDown_PreviewKeyDown(object sender, KeyEventArgs e)
+        {
+            try
+            {
+                BorderKeyDown.Visibility = Visibility.Visible;
+                this.TbxKeyDown.Text = e.Key.ToString();
+                this.ClickModels.KeyCode = (int)e.Key;
+            }
+            catch
+            {
+
+            }
+        }
+    }
+    #endregion
+
+
+
+}

@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using System.Windows;
+using System.Windows.Input;
+
+namespace MouseComboDevice360King.StaticForm
+{
+    /// <summary>
+    /// ReNameWindow.xaml 的交互逻辑
+    /// </summary>
+    public partial class ReNameWindow : Window
+    {
+        private string FilePath { get; set; }
+
+        public event Action<string> ConfirmNameChanged;
+        public ReNameWindow(string filePath)
+        {
+            InitializeComponent();
+            this.FilePath = filePath;
+            this.Loaded += ReNameWindow_Loaded;
+        }
+        private void BtnShutdown_Click(object sender, RoutedEventArgs e)
+        {
+            this.Close();
+        }
+
+        private void BtnConfirm_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                string FileDirectory = System.IO.Path.GetDirectoryName(FilePath);
+                string FileName = Path.Combine(FileDirectory, tbkReName.Text + tbkExtension.Text);
+                ConfirmNameChanged?.Invoke(FileName.Trim());
+                return;
+            }
+            catch
+            {
+
+            }
+            finally
+            {
+                this.Close();
+            }
+        }
+
+        private void BtnCancel_Click(object sender, RoutedEventArgs e)
+        {
+            this.Close();
+        }
+
+        private void Border_MouseDown(object sender, MouseButtonEventArgs e)
+        {
+            try
+            {
+                this.DragMove();
+            }
+            catch
+            {
+
+            }
+        }
+
+    }
+}
