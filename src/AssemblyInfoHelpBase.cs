@@ -15,7 +15,6 @@ using System.Windows.Documents;
 using static System.Net.Mime.MediaTypeNames;
 using Application = System.Windows.Application;
 using MessageBox = System.Windows.MessageBox;
-using MouseComboDevice360King.GBHelper;
 using System.Windows.Input;
 using System.Security.Policy;
 

@@ -10,9 +10,8 @@ using MouseComboDevice360King.HelpBase;
 using MouseComboDevice360King.MvvM.Model;
 using MouseComboDevice360King.MvvM.VM;
 using Newtonsoft.Json;
-using AssemblyInfoHelpBase;
 using System.IO;
-using static MouseComboDevice360King.HelpBase.GlobalEnumHelpBase;
+using static MouseComboDevice360King.GlobalEnumHelpBase;
 namespace MouseComboDevice360King.StaticForm
 {
     /// <summary>

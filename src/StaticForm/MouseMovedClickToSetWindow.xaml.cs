@@ -1,5 +1,3 @@
-using MouseComboDevice360King.Helps;
-using MouseComboDevice360King.MyControl;
 using MouseComboDevice360King.MvvM.VM;
 using System;
 using System.Collections.Generic;

@@ -12,7 +12,6 @@ using static MouseComboDevice360King.GlobalEnumHelpBase;
 using MouseComboDevice360King.HelpBase;
 using MouseComboDevice360King.MvvM.View;
 using MouseComboDevice360King.MvvM.VM;
-using MouseComboDevice360King.MvvM.VM._3Controls;
 
 namespace MouseComboDevice360King.StaticForm
 {

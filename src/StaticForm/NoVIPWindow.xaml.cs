@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Input;
 using MouseComboDevice360King.MvvM.View;
 using static MouseComboDevice360King.GlobalEnumHelpBase;
-using static MouseComboDevice360King.GlobalHelpBase;
 
 namespace MouseComboDevice360King.StaticForm
 {

@@ -2,11 +2,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using static MouseComboDevice360King.GlobalEnumHelpBase;
-using static MouseComboDevice360King.GlobalHelpBase;
 using MouseComboDevice360King.HelpBase;
 using MouseComboDevice360King.MvvM.View;
 using MouseComboDevice360King.MvvM.VM;
-using MouseComboDevice360King.MvvM.VM._3Controls;
 using MouseComboDevice360King.MvvM.Model;
 
 namespace MouseComboDevice360King.StaticForm

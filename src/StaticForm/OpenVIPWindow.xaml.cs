@@ -1,8 +1,4 @@
-using MouseComboDevice360King.DataMouseComboDevice360KingException;
-using MouseComboDevice360King.Entity.MouseComboDevice360King;
-using MouseComboDevice360King.MouseComboDevice360KingV3.Model.UserModule;
 using MouseComboDevice360King.MvvM.View.Logins;
-using MouseComboDevice360King.MvvM.View.USer;
 using MouseComboDevice360King.MvvM.VM;
 using System;
 using System.Threading;

@@ -385,7 +385,7 @@ namespace MouseComboDevice360King.StaticForm
         {
             try
             {
-                string path = FileHelperBase.OpenFolder("选择保存文件夹");
+                string path = FileHelpBase.OpenFolder("选择保存文件夹");
                 if (path != null)
                 {
                     this.tbxMouseRecordingScriptPath.Text = path;
@@ -398,7 +398,7 @@ namespace MouseComboDevice360King.StaticForm
         {
             try
             {
-                string path = FileHelperBase.OpenFolder("选择保存文件夹");
+                string path = FileHelpBase.OpenFolder("选择保存文件夹");
                 if (path != null)
                 {
                     this.tbxMouseMacro.Text = path;
@@ -411,13 +411,13 @@ namespace MouseComboDevice360King.StaticForm
         #region 单击按钮打开文件夹
         private void btnMouseRecordingScriptOpenPath_Click(object sender, RoutedEventArgs e)
         {
-            try { FileHelperBase.OpenFolderProcessStart(this.tbxMouseRecordingScriptPath.Text); }
+            try { FileHelpBase.OpenFolderProcessStart(this.tbxMouseRecordingScriptPath.Text); }
             catch (Exception exc) { LogHelpBase.LogException(exc, "error_log"); }
         }
 
         private void btnMouseMacroSelectOpenPath_Click(object sender, RoutedEventArgs e)
         {
-            try { FileHelperBase.OpenFolderProcessStart(this.tbxMouseMacro.Text); }
+            try { FileHelpBase.OpenFolderProcessStart(this.tbxMouseMacro.Text); }
             catch (Exception exc) { LogHelpBase.LogException(exc, "error_log"); }
         }
         #endregion

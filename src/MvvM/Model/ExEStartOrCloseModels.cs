@@ -1,5 +1,5 @@
 using System.Collections.ObjectModel;
-using static AssemblyInfoHelp.GlobalEnumHelpBase;
+using static MouseComboDevice360King.GlobalEnumHelpBase;
 
 namespace MouseComboDevice360King.MvvM.Model
 {

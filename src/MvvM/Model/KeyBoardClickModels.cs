@@ -1,5 +1,4 @@
-using static AssemblyInfoHelp.GlobalEnumHelpBase;
-using static AssemblyInfoHelp.KeyboardHelpBase;
+using static MouseComboDevice360King.GlobalEnumHelpBase;
 
 namespace MouseComboDevice360King.MvvM.Model
 {

@@ -1,4 +1,4 @@
-using static AssemblyInfoHelp.GlobalEnumHelpBase;
+using static MouseComboDevice360King.GlobalEnumHelpBase;
 
 namespace MouseComboDevice360King.MvvM.Model
 {

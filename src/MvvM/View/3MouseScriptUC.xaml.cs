@@ -1,7 +1,6 @@
 using MouseComboDevice360King.HelpBase;
 using MouseComboDevice360King.MvvM.Model;
 using MouseComboDevice360King.MvvM.VM;
-using MouseComboDevice360King.Properties;
 using MouseComboDevice360King.StaticForm;
 using MouseComboDevice360King.UC;
 using Newtonsoft.Json;
@@ -33,8 +32,8 @@ namespace MouseComboDevice360King.MvvM.View
             InitializeComponent();
             //初始化VM
             VM = new _3MouseScriptVM();
-            tbk1.SetValue(InputMethod.IsInputMethodEnabledProperty, false);
-            tbk1.PreviewTextInput += Tbk1_PreviewTextInput;
+            tbx1.SetValue(InputMethod.IsInputMethodEnabledProperty, false);
+            tbx1.PreviewTextInput += Tbk1_PreviewTextInput;
             //绑定控件
             DataContext = VM;
             VM.FileObc.CollectionChanged += FileObc_CollectionChanged;
@@ -595,7 +594,7 @@ namespace MouseComboDevice360King.MvvM.View
                             if (AssemblyInfoHelpBase.HelpBase.Hotkeys.IsHiddenWindow >= 1)
                             {
                                 MainWindow.Pub_Initialize.WindowState = WindowState.Normal;
-                                FileHelperBase.BringToFront(MainWindow.Pub_Initialize);
+                                FileHelpBase.BringToFront(MainWindow.Pub_Initialize);
                             }
                             if (!MainWindow.Pub_Initialize.IsVIP())
                             {
@@ -629,7 +628,7 @@ namespace MouseComboDevice360King.MvvM.View
                     if (AssemblyInfoHelpBase.HelpBase.Hotkeys.IsHiddenWindow >= 1)
                     {
                         MainWindow.Pub_Initialize.WindowState = WindowState.Normal;
-                        FileHelperBase.BringToFront(MainWindow.Pub_Initialize);
+                        FileHelpBase.BringToFront(MainWindow.Pub_Initialize);
                     }
                     if (!MainWindow.Pub_Initialize.IsVIP())
                     {

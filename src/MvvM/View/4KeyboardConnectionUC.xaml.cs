@@ -500,7 +500,7 @@ namespace MouseComboDevice360King.MvvM.View
             if (AssemblyInfoHelpBase.HelpBase.Hotkeys.IsHiddenWindow >= 1)
             {
                 MainWindow.Pub_Initialize.WindowState = WindowState.Normal;
-                FileHelperBase.BringToFront(MainWindow.Pub_Initialize);
+                FileHelpBase.BringToFront(MainWindow.Pub_Initialize);
             }
 
             if (!MainWindow.Pub_Initialize.IsVIP())

@@ -343,7 +343,7 @@ namespace MouseComboDevice360King.MvvM.View
                     if (AssemblyInfoHelpBase.HelpBase.Hotkeys.IsHiddenWindow >= 1)
                     {
                         MainWindow.Pub_Initialize.WindowState = WindowState.Normal;
-                        FileHelperBase.BringToFront(MainWindow.Pub_Initialize);
+                        FileHelpBase.BringToFront(MainWindow.Pub_Initialize);
                     }
 
                     if (!MainWindow.Pub_Initialize.IsVIP())
@@ -494,7 +494,7 @@ namespace MouseComboDevice360King.MvvM.View
                     if (AssemblyInfoHelpBase.HelpBase.Hotkeys.IsHiddenWindow >= 1)
                     {
                         MainWindow.Pub_Initialize.WindowState = WindowState.Normal;
-                        FileHelperBase.BringToFront(MainWindow.Pub_Initialize);
+                        FileHelpBase.BringToFront(MainWindow.Pub_Initialize);
                     }
 
                     //正式回放一次

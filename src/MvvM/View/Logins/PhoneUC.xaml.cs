@@ -1,4 +1,3 @@
-using AssemblyInfoHelp;
 using MouseComboDevice360King;
 using MouseComboDevice360King.MvvM.Model;
 using Newtonsoft.Json;
