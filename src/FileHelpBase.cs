@@ -235,7 +235,48 @@ namespace MouseComboDevice360King
             }
         }
 
+        /// <summary>
+        /// 选择文件夹
+        /// </summary>
+        /// <param name="title">标题</param>
+        /// <returns>选中的文件夹路径，取消返回null</returns>
+        public static string OpenFolder(string title)
+        {
+            using (System.Windows.Forms.FolderBrowserDialog dialog = new System.Windows.Forms.FolderBrowserDialog())
+            {
+                dialog.Description = title;
+                return dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK ? dialog.SelectedPath : null;
+            }
+        }
+
+        /// <summary>
+        /// 在资源管理器中打开文件夹
+        /// </summary>
+        /// <param name="path">文件夹路径</param>
+        public static void OpenFolderProcessStart(string path)
+        {
+            if (Directory.Exists(path))
+            {
+                Process.Start("explorer.exe", $"\"{path}\"");
+            }
+        }
+
         #endregion
 
+        /// <summary>
+        /// 窗口置顶显示并激活
+        /// </summary>
+        /// <param name="window">窗口</param>
+        public static void BringToFront(Window window)
+        {
+            try
+            {
+                window.Activate();
+                window.Topmost = true;
+                window.Topmost = false;
+                window.Focus();
+            }
+            catch { }
+        }
     }
 }

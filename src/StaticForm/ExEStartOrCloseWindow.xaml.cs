@@ -40,6 +40,33 @@ namespace MouseComboDevice360King.StaticForm
 
         #region 事件
 
+        /// <summary>
+        /// 窗体加载：没有传入参数时新建，下拉框第一项为“请选择程序”(不选择程序)，默认选中启动程序
+        /// </summary>
+        private void ExEStartOrCloseWindow_Loaded(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                if (StartOrCloseModels == null)
+                    StartOrCloseModels = new MouseComboDevice360King.MvvM.Model.ExEStartOrCloseModels();
+                if (StartOrCloseModels.ExEStartOrCloseObc.Count == 0 || StartOrCloseModels.ExEStartOrCloseObc[0].Note != null)
+                    StartOrCloseModels.ExEStartOrCloseObc.Insert(0, new GlobalComboBox(0, "请选择程序", null));
+                cmbExEStartOrClose.ItemsSource = StartOrCloseModels.ExEStartOrCloseObc;
+                var selected = StartOrCloseModels.ExEStartOrCloseObc.FirstOrDefault(w => w.Note != null && w.Note == StartOrCloseModels.ExEPath);
+                cmbExEStartOrClose.SelectedIndex = selected == null ? 0 : StartOrCloseModels.ExEStartOrCloseObc.IndexOf(selected);
+                if (StartOrCloseModels.ExEStartOrCloseType == GlobalEnumHelpBase.ExEStartOrCloseTypeEnum.CloseExE)
+                    radCloseExE.IsChecked = true;
+                else
+                    radStartExE.IsChecked = true;
+                tbxms.Text = StartOrCloseModels.Ms.ToString();
+                Is_Load = true;
+            }
+            catch
+            {
+
+            }
+        }
+
 
         private void Tbxms_PreviewTextInput(object sender, System.Windows.Input.TextCompositionEventArgs e)
         {

@@ -48,6 +48,36 @@ namespace MouseComboDevice360King.StaticForm
 
         #region 事件
 
+        /// <summary>
+        /// 窗体加载：把参数显示到控件
+        /// </summary>
+        private void KeyBoardClickWindow_Loaded(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                CbxMovement.SelectedIndex = (int)ClickModels.MovementEnumType;
+                cbx1.IsChecked = ClickModels.IsLeftCtrl;
+                cbx2.IsChecked = ClickModels.IsRightCtrl;
+                cbx3.IsChecked = ClickModels.IsLeftShift;
+                cbx4.IsChecked = ClickModels.IsRightShift;
+                cbx5.IsChecked = ClickModels.IsLeftAlt;
+                cbx6.IsChecked = ClickModels.IsRightAlt;
+                cbx7.IsChecked = ClickModels.IsLeftWin;
+                cbx8.IsChecked = ClickModels.IsRightWin;
+                tbxms.Text = ClickModels.Ms.ToString();
+                if (ClickModels.KeyCode != (int)Key.None)
+                {
+                    TbxKeyDown.Text = ((Key)ClickModels.KeyCode).ToString();
+                    BorderKeyDown.Visibility = Visibility.Visible;
+                }
+                TbxKeyDown.Focus();
+            }
+            catch
+            {
+
+            }
+        }
+
 
         private void Tbxms_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
@@ -119,6 +149,7 @@ namespace MouseComboDevice360King.StaticForm
         {
             BorderKeyDown.Visibility = Visibility.Collapsed;
             TbxKeyDown.Text = "直接按下键盘按键";
+            ClickModels.KeyCode = (int)Key.None;
         }
 
         private void TbxKeyDown_PreviewKeyDown(object sender, KeyEventArgs e)

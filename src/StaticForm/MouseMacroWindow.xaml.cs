@@ -46,6 +46,35 @@ namespace MouseComboDevice360King.StaticForm
             Loaded += MouseMacroWindow_Loaded;
         }
 
+        /// <summary>
+        /// 窗口加载：打开已有鼠标宏时读入文件的每一行，新建时给出默认文件名
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void MouseMacroWindow_Loaded(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                if (string.IsNullOrWhiteSpace(FilePath))
+                {
+                    tbkReName.Text = $"鼠标宏-{DateTime.Now:yyyyMMddHHmmssfff}";
+                    tbkExtension.Text = ".qfwjb";
+                    return;
+                }
+                tbkReName.Text = Path.GetFileNameWithoutExtension(FilePath);
+                tbkExtension.Text = Path.GetExtension(FilePath);
+                foreach (var line in File.ReadAllLines(FilePath))
+                {
+                    FileObc.Add(_2MouseRecordingDetailedModel.FromLine(line));
+                }
+                ReindexSerialNumbers();
+            }
+            catch
+            {
+
+            }
+        }
+
         private void MouseMacroWindow_Closed(object sender, EventArgs e)
         {
             // 窗口关闭时关闭并释放文件写入器

@@ -43,6 +43,15 @@ namespace MouseComboDevice360King.StaticForm
             this.Loaded += MouseMovedClickToSetWindow_Loaded;
         }
 
+        /// <summary>
+        /// 窗体加载：焦点放到等待毫秒
+        /// </summary>
+        private void MouseMovedClickToSetWindow_Loaded(object sender, RoutedEventArgs e)
+        {
+            tbxms.Focus();
+            tbxms.SelectAll();
+        }
+
         private void Tbxms_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
             var r = new System.Text.RegularExpressions.Regex("^[0-9]+$");

@@ -35,6 +35,15 @@ namespace MouseComboDevice360King.StaticForm
             tbxRollSteps.Text = MiddlekeyRollModels.RollSteps.ToString();
             tbxms.Text = MiddlekeyRollModels.Ms.ToString();
         }
+        /// <summary>
+        /// 窗体加载：焦点放到滚动次数
+        /// </summary>
+        private void MouseMovedMiddlekeyRollWindow_Loaded(object sender, RoutedEventArgs e)
+        {
+            tbxRollSteps.Focus();
+            tbxRollSteps.SelectAll();
+        }
+
         private void Tbxms_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
             var r = new System.Text.RegularExpressions.Regex("^[0-9]+$");

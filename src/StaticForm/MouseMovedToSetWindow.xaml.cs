@@ -27,6 +27,18 @@ namespace MouseComboDevice360King.StaticForm
             this.Loaded += MouseMovedToSetWindow_Loaded;
         }
 
+        /// <summary>
+        /// 窗体加载：默认坐标和等待毫秒，焦点放到X
+        /// </summary>
+        private void MouseMovedToSetWindow_Loaded(object sender, RoutedEventArgs e)
+        {
+            tbxX.Text = "0";
+            tbxY.Text = "0";
+            tbxms.Text = "30";
+            tbxX.Focus();
+            tbxX.SelectAll();
+        }
+
         private void TbxX_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
             var r = new System.Text.RegularExpressions.Regex("^[0-9]+$");

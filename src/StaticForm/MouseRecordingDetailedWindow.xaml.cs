@@ -49,6 +49,28 @@ namespace MouseComboDevice360King.StaticForm
         }
 
         /// <summary>
+        /// 窗口加载：读入鼠标录制文件的每一行和文件名
+        /// </summary>
+        /// <param name="sender">事件本身</param>
+        /// <param name="e">事件参数</param>
+        private void MouseRecordingDetailedWindow_Loaded(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                this.tbkReName.Text = Path.GetFileNameWithoutExtension(FileModel.FilePath);
+                this.tbkExtension.Text = Path.GetExtension(FileModel.FilePath);
+                foreach (var line in File.ReadAllLines(FileModel.FilePath))
+                {
+                    FileObc.Add(_2MouseRecordingDetailedModel.FromLine(line));
+                }
+                ReindexSerialNumbers();
+            }
+            catch
+            {
+            }
+        }
+
+        /// <summary>
         /// 集合发生更改
         /// </summary>
         /// <param name="sender">事件本身</param>

@@ -31,6 +31,18 @@ namespace MouseComboDevice360King.StaticForm
         }
 
         /// <summary>
+        /// 窗体加载：默认等待毫秒，焦点放到文本框
+        /// </summary>
+        /// <param name="sender">事件本身</param>
+        /// <param name="e">事件参数</param>
+        private void MouseTimeToSetWindow_Loaded(object sender, RoutedEventArgs e)
+        {
+            tbxms.Text = "30";
+            tbxms.Focus();
+            tbxms.SelectAll();
+        }
+
+        /// <summary>
         /// 预览文本框输入事件
         /// </summary>
         /// <param name="sender">事件本身</param>

@@ -28,6 +28,16 @@ namespace MouseComboDevice360King.StaticForm
         }
 
         /// <summary>
+        /// 加载时显示继续按钮的文本
+        /// </summary>
+        /// <param name="sender">事件本身</param>
+        /// <param name="e">事件参数</param>
+        private void NoVIPWindow_Loaded(object sender, RoutedEventArgs e)
+        {
+            this.btnContinue.Content = this.ContinueValue;
+        }
+
+        /// <summary>
         /// 关闭系统
         /// </summary>
         public event Action ShutdownSysEven;

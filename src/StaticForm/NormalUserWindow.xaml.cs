@@ -30,6 +30,16 @@ namespace MouseComboDevice360King.StaticForm
             this.RunMessageText.Text = messageText;
         }
 
+        /// <summary>
+        /// 加载时显示提示图标
+        /// </summary>
+        /// <param name="sender">事件本身</param>
+        /// <param name="e">事件参数</param>
+        private void NormalUserWindow_Loaded(object sender, RoutedEventArgs e)
+        {
+            this.imageIcon.Source = System.Windows.Interop.Imaging.CreateBitmapSourceFromHIcon(System.Drawing.SystemIcons.Information.Handle, Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+        }
+
         #region 触发事件处理--触发器
 
         /// <summary>

@@ -38,6 +38,38 @@ namespace MouseComboDevice360King.StaticForm
         #region 触发事件处理--触发器
 
         /// <summary>
+        /// 窗体加载：没有传入文件模型时新建，并把值显示到文本框
+        /// </summary>
+        /// <param name="sender">事件本身</param>
+        /// <param name="e">事件参数</param>
+        private void OpenFileWindow_Loaded(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                if (this.FileModels == null)
+                    this.FileModels = new OpenFileModels();
+                InputMethod.SetIsInputMethodEnabled(tbxms, false);
+                tbxms.PreviewTextInput += Tbxms_PreviewTextInput;
+                tbxFilePath.Text = this.FileModels.FilePath;
+                tbxms.Text = this.FileModels.Ms.ToString();
+                tbxFilePath.Focus();
+            }
+            catch
+            {
+            }
+        }
+
+        /// <summary>
+        /// 等待毫秒只允许输入数字
+        /// </summary>
+        /// <param name="sender">事件本身</param>
+        /// <param name="e">事件参数</param>
+        private void Tbxms_PreviewTextInput(object sender, TextCompositionEventArgs e)
+        {
+            e.Handled = !System.Text.RegularExpressions.Regex.IsMatch(e.Text, "^[0-9]+$");
+        }
+
+        /// <summary>
         /// 鼠标移动
         /// </summary>
         /// <param name="sender">事件本身</param>

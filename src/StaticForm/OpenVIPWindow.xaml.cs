@@ -61,6 +61,16 @@ namespace MouseComboDevice360King.StaticForm
             };
         }
 
+        /// <summary>
+        /// 默认选中永久会员，选中后获取支付二维码
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void OpenVIPWindow_Loaded(object sender, RoutedEventArgs e)
+        {
+            rad3.IsChecked = true;
+        }
+
         public void GetSelectVipPriceItem()
         {
             Application.Current.Dispatcher.Invoke(() =>

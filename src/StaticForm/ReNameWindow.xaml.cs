@@ -19,6 +19,27 @@ namespace MouseComboDevice360King.StaticForm
             this.FilePath = filePath;
             this.Loaded += ReNameWindow_Loaded;
         }
+
+        /// <summary>
+        /// 窗口加载：显示原文件名和扩展名
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void ReNameWindow_Loaded(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                tbkFilePath.Text = FilePath;
+                tbkReName.Text = Path.GetFileNameWithoutExtension(FilePath);
+                tbkExtension.Text = Path.GetExtension(FilePath);
+                tbkReName.Focus();
+                tbkReName.SelectAll();
+            }
+            catch
+            {
+
+            }
+        }
         private void BtnShutdown_Click(object sender, RoutedEventArgs e)
         {
             this.Close();

@@ -190,7 +190,7 @@ namespace MouseComboDevice360King.StaticForm
                 var currentHotkeys =
                   AssemblyInfoHelpBase.HelpBase
                     .Hotkeys;
-                this.VM.KeyCombinationArray = currentHotkeys.KeyArray;
+                this.VM.KeyCombinationArray = currentHotkeys.KeyArray.Select(k => new KeyCombination { Key = k.Key, Modifiers = k.Modifiers }).ToList();//编辑副本，取消时不改动已保存的快捷键
                 this.VM.MouseRecordingScriptPath = currentHotkeys.RecordScriptFilePath;
                 this.VM.MouseMacro = currentHotkeys.MouseMacroFilePath;
                 this.VM.IsHiddenWindow = currentHotkeys.IsHiddenWindow != 0;
@@ -200,7 +200,7 @@ namespace MouseComboDevice360King.StaticForm
                 //缓存HotkeysModels 预读值与SettingsViewModel 比较是否有修改
                 this.originalData = new HotkeysModels
                 {
-                    KeyArray = this.VM.KeyCombinationArray,
+                    KeyArray = currentHotkeys.KeyArray,
                     MouseMacroFilePath = this.VM.MouseMacro,
                     RecordScriptFilePath = this.VM.MouseRecordingScriptPath,
                     IsSuspended = this.VM.IsSuspended ? 1 : 0,
@@ -280,6 +280,7 @@ namespace MouseComboDevice360King.StaticForm
                 hotkeyManager.Save();
                 //updata 
                 AssemblyInfoHelpBase.HelpBase = hotkeyManager;
+                this.originalData = hotkeys;//已保存，关闭时不再提示
                 //同步更改对应内容的文本 
                 var content = MainWindow.Pub_Initialize.CC.Content;
                 if (content != null)
