@@ -591,6 +591,8 @@ namespace MouseComboDevice360King.MvvM.View
                             AssemblyInfoHelpBase.IsStartMouseMacro = false;
                             BtnOpFile.IsEnabled = true;
                             btnClear.IsEnabled = true;
+                            suspensionWindow?.Close();
+                            suspensionWindow = null;
                             if (AssemblyInfoHelpBase.HelpBase.Hotkeys.IsHiddenWindow >= 1)
                             {
                                 MainWindow.Pub_Initialize.WindowState = WindowState.Normal;

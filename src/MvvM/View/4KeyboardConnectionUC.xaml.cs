@@ -436,6 +436,9 @@ namespace MouseComboDevice360King.MvvM.View
                         btnStartConnectDotsKeyboard.IsEnabled = true;
                         btnEndConnectDotsKeyboard.IsEnabled = false;
                         sp1.IsEnabled = true;
+                        listView.IsEnabled = true;
+                        suspensionWindow?.Close();
+                        suspensionWindow = null;
                     });
                 })
                 { IsBackground = true }.Start();

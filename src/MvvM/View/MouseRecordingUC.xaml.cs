@@ -465,6 +465,10 @@ namespace MouseComboDevice360King.MvvM.View
                                 BtnpLayBack.Content = $"开始回放({AssemblyInfoHelpBase.HelpBase.Hotkeys.KeyArray[2]})";
                                 AssemblyInfoHelpBase.IsLayBack = false;
                                 BtnStartRecording.IsEnabled = true;
+                                BtnOpFile.IsEnabled = true;
+                                btnClear.IsEnabled = true;
+                                this.suspensionWindow?.Close();
+                                this.suspensionWindow = null;
                             });
                         })
                         {
