@@ -268,7 +268,6 @@ namespace MouseComboDevice360King.MvvM.View
                         tempItem.FilePath = h.FilePath;
                         tempItem.FileName = h.FileName;
                         tempItem.HaseCodes = h.HaseCodes;
-                        tempItem.SerialNumber = h.SerialNumber;
                     }
                     else
                     {
