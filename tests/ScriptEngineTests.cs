@@ -59,8 +59,19 @@ public class ScriptEngineTests
         MouseRecorderHelpBase.StopRecording();
         Assert.Equal(new[] { "鼠标右键按下：30,40", "鼠标右键抬起：30,40", "鼠标滚轮水平向右滚动：-120" }, File.ReadAllLines(file));
 
-        var log = InputLog(() => MouseRecorderHelpBase.ReplayMouseScript(file));
+        var log = InputLog(() => MouseRecorderHelpBase.ReplayMouseScript(file, () => true));
         Assert.Equal(new[] { "move 30,40", "right down 30,40", "move 30,40", "right up 30,40", "hwheel 120 30,40" }, log);
+    }
+
+    [Fact]
+    public void Replay_StoppedDuringALine_PlaysNoFurtherLine()
+    {
+        string file = Path.GetTempFileName();
+        File.WriteAllLines(file, new[] { "鼠标移动到：5,6", "鼠标左键按下：0,0", "鼠标左键抬起：0,0" });
+        bool isLayBack = true;
+        // the page's stop clears the flag while the first line plays
+        var log = InputLog(() => MouseRecorderHelpBase.ReplayMouseScript(file, () => { bool on = isLayBack; isLayBack = false; return on; }));
+        Assert.Equal(new[] { "move 5,6" }, log);
     }
 
     [Fact]

@@ -199,12 +199,17 @@ namespace MouseComboDevice360King.HelpBase
         /// 回放鼠标录制文件的每一行
         /// </summary>
         /// <param name="filePath">录制文件路径</param>
-        public static void ReplayMouseScript(string filePath)
+        /// <param name="isLayBack">是否仍在回放，停止后不再回放下一行</param>
+        public static void ReplayMouseScript(string filePath, Func<bool> isLayBack)
         {
             try
             {
                 foreach (var line in File.ReadAllLines(filePath))
                 {
+                    if (!isLayBack())
+                    {
+                        return;
+                    }
                     ReplayMouseScriptText(line);
                 }
             }

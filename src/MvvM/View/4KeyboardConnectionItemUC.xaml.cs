@@ -67,6 +67,7 @@ namespace MouseComboDevice360King.MvvM.View
             try
             {
                 e.Handled = true;
+                if (e.IsRepeat) return;//按住不放时不重复添加
                 Key key = e.Key == Key.System ? e.SystemKey : e.Key;//alt快捷键抓取
                 switch (key)
                 {

@@ -439,6 +439,11 @@ namespace MouseComboDevice360King.MvvM.View
                         listView.IsEnabled = true;
                         suspensionWindow?.Close();
                         suspensionWindow = null;
+                        if (AssemblyInfoHelpBase.HelpBase.Hotkeys.IsHiddenWindow >= 1)
+                        {
+                            MainWindow.Pub_Initialize.WindowState = WindowState.Normal;
+                            FileHelpBase.BringToFront(MainWindow.Pub_Initialize);
+                        }
                     });
                 })
                 { IsBackground = true }.Start();

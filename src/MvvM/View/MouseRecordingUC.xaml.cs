@@ -446,7 +446,7 @@ namespace MouseComboDevice360King.MvvM.View
                                         //没有开始回放
                                         break;
                                     }
-                                    MouseRecorderHelpBase.ReplayMouseScript(item.FilePath);
+                                    MouseRecorderHelpBase.ReplayMouseScript(item.FilePath, () => AssemblyInfoHelpBase.IsLayBack);
                                 }
                                 if (!IsRecording)
                                 {
@@ -461,14 +461,15 @@ namespace MouseComboDevice360King.MvvM.View
 
                             Application.Current.Dispatcher.Invoke(() =>
                             {
+                                //自行结束时同停止回放：恢复窗口，非会员计入免费次数（停止回放时按钮已复位）
+                                if (BtnpLayBack.Uid == "1")
+                                {
+                                    StartOrStopReplayMouseScript();
+                                }
                                 BtnpLayBack.Uid = "0";
                                 BtnpLayBack.Content = $"开始回放({AssemblyInfoHelpBase.HelpBase.Hotkeys.KeyArray[2]})";
                                 AssemblyInfoHelpBase.IsLayBack = false;
                                 BtnStartRecording.IsEnabled = true;
-                                BtnOpFile.IsEnabled = true;
-                                btnClear.IsEnabled = true;
-                                this.suspensionWindow?.Close();
-                                this.suspensionWindow = null;
                             });
                         })
                         {
