@@ -49,7 +49,7 @@ def answer(path, form):
         order = uuid.uuid4().hex
         kind = "alipay" if first(form, "paytype") == "1" else "wxpay"
         return {"result": 200, "orderid": order,
-                "codeurl": "standin-%s://order/%s?productid=%s&amount=%s (stand-in: cannot be paid)"
+                "codeurl": "standin-%s://order/%s?productid=%s&amount=%s&paid=never"
                            % (kind, order, first(form, "productid"), first(form, "amount"))}
     if path.endswith("/sns/oauth2/access_token"):
         code = first(form, "code")
@@ -67,6 +67,8 @@ def answer(path, form):
 
 
 class Handler(BaseHTTPRequestHandler):
+    protocol_version = "HTTP/1.1"  # keeps the connection for the client's next request; every reply sends Content-Length
+
     def reply(self, body):
         url = urlsplit(self.path)
         form = parse_qs(url.query)
