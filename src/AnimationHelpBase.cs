@@ -27,15 +27,18 @@ namespace MouseComboDevice360King
             // 定时淡出
             var timer = new DispatcherTimer();
             timer.Interval = TimeSpan.FromSeconds(secondsVisible);
+            // 记下最新的定时器，之前调用留下的定时器不再隐藏文本
+            textBlock.Tag = timer;
             timer.Tick += (s, e) =>
             {
                 timer.Stop();
+                if (textBlock.Tag != timer) return;
                 var fadeOut = new DoubleAnimation(1, 0, new Duration(TimeSpan.FromMilliseconds(300)));
 
                 // 淡出完成后隐藏
                 fadeOut.Completed += (s2, e2) =>
                 {
-                    textBlock.Visibility = Visibility.Collapsed;
+                    if (textBlock.Tag == timer) textBlock.Visibility = Visibility.Collapsed;
                 };
 
                 textBlock.BeginAnimation(TextBlock.OpacityProperty, fadeOut);

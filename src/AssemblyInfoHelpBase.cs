@@ -413,7 +413,7 @@ namespace MouseComboDevice360King
                 list.Add(new GlobalComboBox(2, "Ctrl+X(剪切)", "2"));
                 list.Add(new GlobalComboBox(3, "Ctrl+A(全选)", "3"));
                 list.Add(new GlobalComboBox(4, "Ctrl+S(保存)", "4"));
-                list.Add(new GlobalComboBox(6, "Ctrl+F(粘贴)", "5"));
+                list.Add(new GlobalComboBox(5, "Ctrl+F(查找)", "5"));
                 list.Add(new GlobalComboBox(6, "Win+D(显示桌面)", "6"));
                 return list;
             }
@@ -482,6 +482,9 @@ namespace MouseComboDevice360King
                         File.Copy(Path.Combine(BaseDirectory, "Configuration.ini"), ConfigurationIniPath);
                         return new Ini_ConfigHelperBase(ConfigurationIniPath);
                     }
+                    // 没有可复制的配置文件时，按默认值新建
+                    result = new Ini_ConfigHelperBase(ConfigurationIniPath);
+                    result.Write_ini("by", "15", "Node");
                 }
                 else
                 {

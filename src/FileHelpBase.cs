@@ -27,12 +27,17 @@ namespace MouseComboDevice360King
             {
                 // 遍历文件夹中的所有文件和子文件夹
                 DirectoryInfo dirInfo = new DirectoryInfo(folderPath);
-                FileInfo[] files = dirInfo.GetFiles("*", SearchOption.AllDirectories);
+                FileInfo[] files = dirInfo.GetFiles("*", SearchOption.TopDirectoryOnly);
 
                 foreach (var file in files)
                 {
                     // 累加文件大小
                     totalSize += file.Length;
+                }
+                // 子文件夹逐个累加，无权限的子文件夹只跳过它自己
+                foreach (var dir in dirInfo.GetDirectories())
+                {
+                    totalSize += (long)GetDirectorySize(dir.FullName);
                 }
             }
             catch (Exception ex)

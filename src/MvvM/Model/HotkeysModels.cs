@@ -30,8 +30,8 @@ namespace MouseComboDevice360King.MvvM.Model
                 HotkeysModels models = obj as HotkeysModels;
                 if (models != null)
                 {
-                    nresult = this.RecordScriptFilePath.Equals(models.RecordScriptFilePath) &&
-                        this.MouseMacroFilePath.Equals(models.MouseMacroFilePath) &&
+                    nresult = Equals(this.RecordScriptFilePath, models.RecordScriptFilePath) &&
+                        Equals(this.MouseMacroFilePath, models.MouseMacroFilePath) &&
                         this.KeyArray.SequenceEqual(models.KeyArray) && 
                         this.IsHiddenWindow == models.IsHiddenWindow &&
                         this.IsSuspended == models.IsSuspended;
@@ -46,7 +46,7 @@ namespace MouseComboDevice360King.MvvM.Model
 
         public override int GetHashCode()
         {
-            return new { RecordScriptFilePath, MouseMacroFilePath, KeyArray }.GetHashCode();
+            return new { RecordScriptFilePath, MouseMacroFilePath }.GetHashCode();
         }
     }
 }

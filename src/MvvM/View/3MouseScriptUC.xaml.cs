@@ -26,6 +26,10 @@ namespace MouseComboDevice360King.MvvM.View
         public bool IsRecording { get; set; }
         public int ClicksCount { get; private set; }
         public DateTime ClicksTime { get; private set; }
+        /// <summary>
+        /// 当前运行的线程，停止后又重新运行时旧线程据此退出
+        /// </summary>
+        private Thread RunThread;
 
         public _3MouseScriptUC()
         {
@@ -540,7 +544,7 @@ namespace MouseComboDevice360King.MvvM.View
                     {
                         MainWindow.Pub_Initialize.WindowState = WindowState.Minimized;
                     }
-                    new Thread(() =>
+                    (RunThread = new Thread(() =>
                     {
                         while (IsRecording)
                         {
@@ -559,6 +563,10 @@ namespace MouseComboDevice360King.MvvM.View
                                     }
                                     foreach (string x in timeLineList)
                                     {
+                                        if (!AssemblyInfoHelpBase.IsStartMouseMacro || Thread.CurrentThread != RunThread)
+                                        {
+                                            return;
+                                        }
                                         try
                                         {
                                             MouseScriptHelpBase.SetMouseMacro(x);
@@ -567,6 +575,10 @@ namespace MouseComboDevice360King.MvvM.View
                                     }
                                 }
                                 catch { }
+                            }
+                            if (Thread.CurrentThread != RunThread)
+                            {
+                                return;
                             }
                             //判断是否继续运行
                             if (!IsRecording)
@@ -613,7 +625,7 @@ namespace MouseComboDevice360King.MvvM.View
                             }
                         });
                     })
-                    { IsBackground = true }.Start();
+                    { IsBackground = true }).Start();
                 }
                 else
                 {

@@ -44,6 +44,10 @@ namespace MouseComboDevice360King.MvvM.View
         /// </summary>
         public DateTime ClicksTime { get; private set; }
         /// <summary>
+        /// 当前连点的线程，结束后又重新开始时旧线程据此退出
+        /// </summary>
+        private Thread RunThread;
+        /// <summary>
         /// 默认数据是否加载完成
         /// </summary>
         private bool Is_Loaded;
@@ -418,13 +422,14 @@ namespace MouseComboDevice360King.MvvM.View
                 suspensionWindow?.Close();
                 suspensionWindow = new SuspensionWindow(AssemblyInfoHelpBase.HelpBase.Hotkeys.KeyArray[5].Key, 5, "结束连点");
                 suspensionWindow.Show();
-                new Thread(() =>
+                (RunThread = new Thread(() =>
                 {
                     this.MouseType = GlobalEnumHelpBase.MouseTypeEnum.On;
                     while (IsRecording)
                     {
                         if (!AssemblyInfoHelpBase.IsKeyBoardRecording) break;
                         _startConnectDotsKeyboard();
+                        if (Thread.CurrentThread != RunThread) return;
                         if (!IsRecording) break;
                         IsRecording = SetIsRecording();
                         if (!IsRecording) break;
@@ -446,7 +451,7 @@ namespace MouseComboDevice360King.MvvM.View
                         }
                     });
                 })
-                { IsBackground = true }.Start();
+                { IsBackground = true }).Start();
             }
             catch { }
         }
@@ -461,7 +466,7 @@ namespace MouseComboDevice360King.MvvM.View
                 {
                     try
                     {
-                        if (!AssemblyInfoHelpBase.IsKeyBoardRecording) break;
+                        if (!AssemblyInfoHelpBase.IsKeyBoardRecording || Thread.CurrentThread != RunThread) break;
                         if (item.VM != null)
                         {
                             _4KeyboardConnectionItemVM ms = item.VM;
@@ -471,7 +476,7 @@ namespace MouseComboDevice360King.MvvM.View
                             {
                                 try
                                 {
-                                    if (!AssemblyInfoHelpBase.IsKeyBoardRecording) break;
+                                    if (!AssemblyInfoHelpBase.IsKeyBoardRecording || Thread.CurrentThread != RunThread) break;
                                     KeyBoardHelpBase.SendKeyCombination(kc.Modifiers, kc.Key, ms.LongPressMSCode);
                                 }
                                 catch

@@ -40,6 +40,10 @@ namespace MouseComboDevice360King.MvvM.View
         private string LogFilePath { get; set; } = null;
 
         private bool IsRecording { get; set; } = false;
+        /// <summary>
+        /// 当前回放的线程，停止后又重新回放时旧线程据此退出
+        /// </summary>
+        private Thread RunThread;
         public _2MouseRecordingUC()
         {
             InitializeComponent();
@@ -309,18 +313,36 @@ namespace MouseComboDevice360King.MvvM.View
                         CheckMobile = Cbx_CheckMobile.IsChecked.GetValueOrDefault()
                     };
 
-                    if (!Directory.Exists(AssemblyInfoHelpBase.HelpBase.Hotkeys.RecordScriptFilePath))
+                    string tempPath = null;
+                    try
                     {
-                        Directory.CreateDirectory(AssemblyInfoHelpBase.HelpBase.Hotkeys.RecordScriptFilePath);
-                    }
+                        if (!Directory.Exists(AssemblyInfoHelpBase.HelpBase.Hotkeys.RecordScriptFilePath))
+                        {
+                            Directory.CreateDirectory(AssemblyInfoHelpBase.HelpBase.Hotkeys.RecordScriptFilePath);
+                        }
 
-                    string tempPath = System.IO.Path.Combine(AssemblyInfoHelpBase.HelpBase.Hotkeys.RecordScriptFilePath, this.tbxName.Text);
-                    if (File.Exists(tempPath))
-                    {
-                        tempPath = FileHelpBase.ReFileName(tempPath);
+                        tempPath = System.IO.Path.Combine(AssemblyInfoHelpBase.HelpBase.Hotkeys.RecordScriptFilePath, this.tbxName.Text);
+                        if (File.Exists(tempPath))
+                        {
+                            tempPath = FileHelpBase.ReFileName(tempPath);
+                        }
+                        LogFilePath = tempPath;
+                        MouseComboDevice360King.HelpBase.MouseRecorderHelpBase.StartRecording(tempPath, temp);
                     }
-                    LogFilePath = tempPath;
-                    MouseComboDevice360King.HelpBase.MouseRecorderHelpBase.StartRecording(tempPath, temp);
+                    catch (Exception ex)
+                    {
+                        LogHelpBase.LogException(ex, "error_log");
+                    }
+                    //录制文件没能建立（名称含非法字符、目录无法创建）：按停止录制复位，并提示用户
+                    if (!File.Exists(tempPath))
+                    {
+                        LogFilePath = null;
+                        StartOrStopRecording();
+                        MainWindow.Pub_Initialize.MaskinVis.Visibility = Visibility.Visible;
+                        var warning1 = new WarningMessageWindow(GlobalEnumHelpBase.WarningMessageType.Prompt, "提示", "无法创建录制文件", "请检查录制名称（不能包含 \\ / : * ? \" < > |）和设置中的录制保存路径后再开始录制");
+                        warning1.ShowDialog();
+                        MainWindow.Pub_Initialize.MaskinVis.Visibility = Visibility.Hidden;
+                    }
                 }
                 else if (BtnStartRecording.Uid == "1")
                 {
@@ -435,7 +457,7 @@ namespace MouseComboDevice360King.MvvM.View
                         this.suspensionWindow?.Close();
                         this.suspensionWindow = new SuspensionWindow(AssemblyInfoHelpBase.HelpBase.Hotkeys.KeyArray[2].Key, 2, "停止回放");
                         this.suspensionWindow.Show();
-                        new Thread(() =>
+                        (RunThread = new Thread(() =>
                         {
                             while (IsRecording)
                             {
@@ -446,13 +468,21 @@ namespace MouseComboDevice360King.MvvM.View
                                         //没有开始回放
                                         break;
                                     }
-                                    MouseRecorderHelpBase.ReplayMouseScript(item.FilePath, () => AssemblyInfoHelpBase.IsLayBack);
+                                    MouseRecorderHelpBase.ReplayMouseScript(item.FilePath, () => AssemblyInfoHelpBase.IsLayBack && Thread.CurrentThread == RunThread);
+                                }
+                                if (Thread.CurrentThread != RunThread)
+                                {
+                                    return;
                                 }
                                 if (!IsRecording)
                                 {
                                     break;
                                 }
-                                this.IsRecording = SetIsRecording();
+                                //只在结束时写回，不覆盖同时按下的停止
+                                if (!SetIsRecording())
+                                {
+                                    this.IsRecording = false;
+                                }
                                 if (!IsRecording)
                                 {
                                     break;
@@ -474,7 +504,7 @@ namespace MouseComboDevice360King.MvvM.View
                         })
                         {
                             IsBackground = true
-                        }.Start();
+                        }).Start();
                     }
                     else
                     {

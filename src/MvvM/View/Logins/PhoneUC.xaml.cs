@@ -22,6 +22,14 @@ namespace MouseComboDevice360King.MvvM.View.Logins
         public event ScanCodeSuccessEventHandler ScanCodeSuccessChange;
         public event FailureEventHandler FailureChange;
         private int VerificationCode;
+        /// <summary>
+        /// 验证码发送到的手机号
+        /// </summary>
+        private string VerificationPhone;
+        /// <summary>
+        /// 切换为英文前的输入法
+        /// </summary>
+        private System.Globalization.CultureInfo _originalInputLanguage;
         private System.Windows.Input.InputLanguageManager _inputLanguageManager;
 
         public PhoneUC()
@@ -37,7 +45,7 @@ namespace MouseComboDevice360King.MvvM.View.Logins
         /// <param name="e"></param>
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-            if (!Equals(VerificationCode.ToString(), this.txtCode.Text))
+            if (VerificationCode == 0 || !Equals(VerificationCode.ToString(), this.txtCode.Text) || !Equals(VerificationPhone, this.txtPhoneNum.Text.Trim()))
             {
                 MessageBox.Show("验证码错误， 请检查!", "登录提示", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -84,6 +92,11 @@ namespace MouseComboDevice360King.MvvM.View.Logins
                     parameters["openid"] = txtPhoneNum.Text.Trim();
                     response = HttpHelper.ToFormUrlEncodedString(parameters);
                     loginStateModels = JsonConvert.DeserializeObject<LoginStateModel>(HttpHelper.PostFormUrlEncoded("http://www.service.example/newproject/users.ashx", response));
+                    if (loginStateModels == null || loginStateModels.result != 200)
+                    {
+                        this.FailureChange?.Invoke();
+                        return;
+                    }
                 }
 
                 UserConfingModel rconfingmodel = new UserConfingModel
@@ -114,12 +127,13 @@ namespace MouseComboDevice360King.MvvM.View.Logins
         private void CbxVerificationCode_Click(object sender, RoutedEventArgs e)
         {
             if (string.IsNullOrEmpty(this.txtPhoneNum.Text)) return;
-            Regex regex = new Regex(@"^(((13[0-9]{1})|(14[0-9]{1})|(15[0-9]{1})|(16[0-9]{1})|(17[0-9]{1})|(18[0-9]{1})|(19[0-9]{1}))+\d{8})$");
+            Regex regex = new Regex(@"^(((13[0-9]{1})|(14[0-9]{1})|(15[0-9]{1})|(16[0-9]{1})|(17[0-9]{1})|(18[0-9]{1})|(19[0-9]{1}))\d{8})$");
             if (!regex.IsMatch(this.txtPhoneNum.Text)) return;
             this.CbxVerificationCode.IsEnabled = false;
             byte[] randomBytes = new byte[4];
-            new System.Security.Cryptography.RNGCryptoServiceProvider().GetBytes(randomBytes);
+            using (var rng = new System.Security.Cryptography.RNGCryptoServiceProvider()) rng.GetBytes(randomBytes);
             this.VerificationCode = 1000 + (int)(BitConverter.ToUInt32(randomBytes, 0) % 9000);
+            this.VerificationPhone = this.txtPhoneNum.Text.Trim();
             string nresponse = HttpHelper.ToFormUrlEncodedString(new Dictionary<string, string>
             {
                 { "code", VerificationCode.ToString() },
@@ -169,6 +183,7 @@ namespace MouseComboDevice360King.MvvM.View.Logins
         {
             try
             {
+                this._originalInputLanguage = this._inputLanguageManager.CurrentInputLanguage;
                 System.Globalization.CultureInfo currentCulture = new System.Globalization.CultureInfo("en-US");
                 this._inputLanguageManager.CurrentInputLanguage = currentCulture;
             }
@@ -187,8 +202,8 @@ namespace MouseComboDevice360King.MvvM.View.Logins
         {
             try
             {
-                //当前输入法
-                System.Globalization.CultureInfo tempCulture = System.Windows.Input.InputLanguageManager.Current.CurrentInputLanguage;
+                //获得焦点前的输入法
+                System.Globalization.CultureInfo tempCulture = this._originalInputLanguage;
                 this._inputLanguageManager.CurrentInputLanguage = tempCulture;
             }
             catch

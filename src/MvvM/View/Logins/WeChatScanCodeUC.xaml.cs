@@ -274,6 +274,11 @@ namespace MouseComboDevice360King.MvvM.View.Logins
                                 parameters["openid"] = userInfo.openid;
                                 response = HttpHelper.ToFormUrlEncodedString(parameters);
                                 loginStateModels = JsonConvert.DeserializeObject<LoginStateModel>(HttpHelper.PostFormUrlEncoded("http://www.service.example/newproject/users.ashx", response));
+                                if (loginStateModels == null || loginStateModels.result != 200)
+                                {
+                                    this.FailureChange?.Invoke();
+                                    return;
+                                }
                                 rconfingmodel = new UserConfingModel()
                                 {
                                     username = userInfo.nickname,
