@@ -46,6 +46,7 @@ namespace MouseComboDevice360King
             catch (Exception ex)
             {
                 LogHelpBase.LogException(ex, "error_log");
+                throw;//交给调用方提示用户保存失败
             }
         }
 

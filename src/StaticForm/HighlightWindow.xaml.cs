@@ -97,7 +97,7 @@ namespace MouseComboDevice360King.StaticForm
         }
 
         /// <summary>
-        /// 指定区域截图并保存为图片(将会先隐藏边框然后截图) 保存成功返回true 出现异常返回false
+        /// 指定区域截图并保存为图片(将会先隐藏边框然后截图，截图后恢复边框) 保存成功返回true 出现异常返回false
         /// </summary>
         /// <param name="imagePath">生成的png路径 需要带后缀如1.png</param>
         /// <param name="rect">自定义窗口矩形区域</param>
@@ -107,8 +107,9 @@ namespace MouseComboDevice360King.StaticForm
             Application.Current.Dispatcher.Invoke(new Action(() =>
             {
                 this.border.Visibility = Visibility.Hidden;
-                System.Threading.Thread.Sleep(50);
             }));
+            Application.Current.Dispatcher.Invoke(new Action(() => { }), System.Windows.Threading.DispatcherPriority.Render);//等界面线程把隐藏的边框绘制出去
+            System.Threading.Thread.Sleep(50);//再稍等屏幕刷新后截图
 
             bool IsOk = false;
             // 获取窗口的实际屏幕坐标
@@ -140,6 +141,7 @@ namespace MouseComboDevice360King.StaticForm
             {
 
             }
+            Application.Current.Dispatcher.Invoke(new Action(() => { this.border.Visibility = Visibility.Visible; }));//截图后恢复边框
             return IsOk;
         }
     }

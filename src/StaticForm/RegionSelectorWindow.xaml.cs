@@ -106,7 +106,7 @@ namespace MouseComboDevice360King.StaticForm
             if (_isSelecting)
             {
                 _isSelecting = false;
-                if (SelectionBorder.Width > 0 || SelectionBorder.Height > 0)
+                if (SelectionBorder.Width > 0 && SelectionBorder.Height > 0)
                 {
                     // 显示控制按钮并允许调整
                     IsSelectionBorder = true;
@@ -270,8 +270,8 @@ namespace MouseComboDevice360King.StaticForm
                 }
 
                 // 限制最小尺寸
-                if (width < 10) width = 10;
-                if (height < 10) height = 10;
+                if (width < 10) { left -= _resizeDirection.Contains("Left") ? 10 - width : 0; width = 10; }//拖左边时右边不动
+                if (height < 10) { top -= _resizeDirection.Contains("Top") ? 10 - height : 0; height = 10; }//拖上边时下边不动
 
                 Canvas.SetLeft(SelectionBorder, left);
                 Canvas.SetTop(SelectionBorder, top);
@@ -329,10 +329,12 @@ namespace MouseComboDevice360King.StaticForm
             string filePath = null;
             try
             {
-                int width = (int)relativePointLeft.X;
-                int height = (int)relativePointLeft.Y;
-                int width1 = (int)relativePointRight.X;
-                int height1 = (int)relativePointRight.Y;
+                //界面坐标换算成屏幕像素（显示缩放大于100%时两者不同）
+                Matrix toDevice = PresentationSource.FromVisual(this).CompositionTarget.TransformToDevice;
+                int width = (int)(relativePointLeft.X * toDevice.M11);
+                int height = (int)(relativePointLeft.Y * toDevice.M22);
+                int width1 = (int)(relativePointRight.X * toDevice.M11);
+                int height1 = (int)(relativePointRight.Y * toDevice.M22);
 
                 //需要截图的尺寸
                 int width2 = width1 - width;
@@ -350,7 +352,8 @@ namespace MouseComboDevice360King.StaticForm
             }
             catch ( Exception ex)
             {
-                
+                LogHelpBase.LogException(ex, "error_log");
+                filePath = null;//截图或保存失败，不返回未写成的文件
             }
             return filePath; 
         }
@@ -363,15 +366,21 @@ namespace MouseComboDevice360King.StaticForm
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void btnConfirm_Click(object sender, RoutedEventArgs e)
+        private async void btnConfirm_Click(object sender, RoutedEventArgs e)
         {
             //界面最小化是为了让调用的界面可以看到控件区域
             WindowState = WindowState.Minimized;
 
-            //暂停一点时间让界面最小化再执行截图功能
-            System.Threading.Thread.Sleep(50);
+            //等待一点时间让界面最小化并重绘后再执行截图功能（不阻塞界面线程）
+            await System.Threading.Tasks.Task.Delay(50);
 
             string filePath =  ScreenshotImageSave();
+            if (filePath == null)
+            {
+                MessageBox.Show("区域截图失败，请重新选择区域。", "系统提示", MessageBoxButton.OK, MessageBoxImage.Warning);
+                WindowState = WindowState.Maximized;
+                return;
+            }
 
             //传递界面截图的文件路径，这样调用界面才能加载到背景
           

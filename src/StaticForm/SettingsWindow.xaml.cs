@@ -25,9 +25,9 @@ namespace MouseComboDevice360King.StaticForm
 
 
         /// <summary>
-        /// 检查快捷键是否有冲突
+        /// 检查快捷键是否有冲突（在界面线程上计时，不与录入快捷键同时读写）
         /// </summary>
-        System.Timers.Timer timer;
+        System.Windows.Threading.DispatcherTimer timer;
 
         private SettingsVM VM;
 
@@ -72,7 +72,7 @@ namespace MouseComboDevice360King.StaticForm
         }
         private void SettingsWindow_Closed(object sender, EventArgs e)
         {
-            timer?.Close();
+            timer?.Stop();
         }
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace MouseComboDevice360King.StaticForm
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void Timer_Elapsed(object sender, ElapsedEventArgs e)
+        private void Timer_Elapsed(object sender, EventArgs e)
         {
             timer.Stop();
             var dictionary = this.VM.KeyCombinationArray
@@ -169,8 +169,8 @@ namespace MouseComboDevice360King.StaticForm
                                         break;
                                 }
                             }
-                            index++;
                         }
+                        index++;
                     }
                 }));
             }
@@ -215,10 +215,9 @@ namespace MouseComboDevice360King.StaticForm
                 this.tbxKeyboardTappingStartOrEnd.Text = this.VM.KeyCombinationArray[5].ToString();
 
                 #region 定时检查快捷键是否有冲突
-                timer = new System.Timers.Timer();
-                timer.AutoReset = false;//每次不重复计数
-                timer.Interval = 1000;//1秒 
-                timer.Elapsed += Timer_Elapsed;
+                timer = new System.Windows.Threading.DispatcherTimer();
+                timer.Interval = TimeSpan.FromSeconds(1);//1秒，触发时先停止，每次不重复计数
+                timer.Tick += Timer_Elapsed;
                 timer.Start();
 
                 #endregion
@@ -323,9 +322,13 @@ namespace MouseComboDevice360King.StaticForm
                         (content as _4KeyboardConnectionUC).btnEndConnectDotsKeyboard.Content = $"结束连点({AssemblyInfoHelpBase.HelpBase.Hotkeys.KeyArray[5].ToString()})";
                     }
                 }
-                this.Close();// 用户要求保存后才保存，然后退出窗口
+                if (sender != null) this.Close();// 用户要求保存后才保存，然后退出窗口（从关闭提示保存时窗口已在关闭）
             }
-            catch { }
+            catch (Exception exc)
+            {
+                LogHelpBase.LogException(exc, "error_log");
+                MessageBox.Show("设置保存或快捷键注册失败，请稍后重试!", "系统提示", MessageBoxButton.OK, MessageBoxImage.Warning);
+            }
         }
         #region 当单选页签选中时滑动到对应的配置位置
         private void rad1_PreviewMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
