@@ -32,7 +32,8 @@ namespace MouseComboDevice360King.StaticForm
 
             if (clickModels != null)
             {
-                ClickModels = clickModels;
+                //编辑副本，按下的键等只在确定时通过 ConfirmChange 交回，取消或关闭时传入的参数不变
+                ClickModels = new MvvM.Model.KeyBoardClickModels(clickModels.KeyCode, clickModels.MovementEnumType, clickModels.IsLeftCtrl, clickModels.IsRightCtrl, clickModels.IsLeftShift, clickModels.IsRightShift, clickModels.IsLeftAlt, clickModels.IsRightAlt, clickModels.IsLeftWin, clickModels.IsRightWin, clickModels.Ms);
             }
             else
             {

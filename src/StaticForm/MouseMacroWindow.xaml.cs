@@ -108,6 +108,11 @@ namespace MouseComboDevice360King.StaticForm
                         }
                     }
                 }
+                else
+                {
+                    //电脑任务已删除或列表已清空
+                    BorderWarn.Visibility = Visibility.Collapsed;
+                }
             });
         }
 
@@ -237,25 +242,34 @@ namespace MouseComboDevice360King.StaticForm
                 }
                 else
                 {
-                    File.Delete(FilePath);
-                    //文本原地址保存操作
-                    FilePath = Path.Combine(Path.GetDirectoryName(FilePath), $"{tbkReName.Text.Trim()}{tbkExtension.Text.Trim()}");
-                    if (File.Exists(FilePath))
+                    //文本原地址保存操作：改了名称时先写好新文件再删除原文件，保存出错时原文件和 FilePath 都不变
+                    var newFilePath = Path.Combine(Path.GetDirectoryName(FilePath), $"{tbkReName.Text.Trim()}{tbkExtension.Text.Trim()}");
+                    var sameFile = string.Equals(newFilePath, FilePath, StringComparison.OrdinalIgnoreCase);
+                    if (sameFile)
                     {
-                        FilePath = FileHelpBase.ReFileName(FilePath);
+                        File.Delete(FilePath);
                     }
-                    if (!File.Exists(FilePath))
+                    if (File.Exists(newFilePath))
                     {
-                        File.Create(FilePath).Close();
+                        newFilePath = FileHelpBase.ReFileName(newFilePath);
+                    }
+                    if (!File.Exists(newFilePath))
+                    {
+                        File.Create(newFilePath).Close();
                     }
                     foreach (var item in FileObc)
                     {
-                        LogToFile(item.Content, FilePath);
+                        LogToFile(item.Content, newFilePath);
                     }
                     // 写完后立刻关闭并释放，以释放文件锁定
                     _logWriter?.Close();
                     _logWriter?.Dispose();
                     _logWriter = null;
+                    if (!sameFile)
+                    {
+                        File.Delete(FilePath);
+                    }
+                    FilePath = newFilePath;
                     var dataresult = new _2MouseRecordingFileModel()
                     {
                         FileName = Path.GetFileName(FilePath),
@@ -266,9 +280,10 @@ namespace MouseComboDevice360King.StaticForm
                     SaveChange?.Invoke(dataresult);
                 }
             }
-            catch
+            catch (Exception err)
             {
-
+                var window = new WarningMessageWindow(WarningMessageType.Prompt, "提示", "鼠标宏保存失败", $"鼠标宏没有保存，请检查名称后重试。{err.Message}");
+                window.ShowDialog();
             }
             finally
             {
@@ -671,6 +686,8 @@ namespace MouseComboDevice360King.StaticForm
                                 datamodel.Content = $"键盘右Win键按下：0x5C";
                                 thiscollection.Add(datamodel);
                             }
+                            //修饰键在鼠标抬起时松开，双击的第二次按下前再按下一次
+                            var keysdown = thiscollection.ToList();
 
                             string bntTxt = null;
                             switch (h.MouseButtonType)
@@ -783,6 +800,10 @@ namespace MouseComboDevice360King.StaticForm
                                         Content = $"ms15"
                                     };
                                     thiscollection.Add(ms1);
+                                    foreach (var item in keysdown)
+                                    {
+                                        thiscollection.Add(new _2MouseRecordingDetailedModel() { Action = item.Action, Values = item.Values, Content = item.Content });
+                                    }
                                     datamodel = new _2MouseRecordingDetailedModel();
                                     datamodel.Action = $"{bntTxt}按下";
                                     datamodel.Values = $"X:0,Y:0";
@@ -1024,6 +1045,7 @@ namespace MouseComboDevice360King.StaticForm
                     if (h != null)
                     {
                         _2MouseRecordingDetailedModel datamodel = null;
+                        var keysIndex = FileObc.Count;
                         if (h.IsLeftCtrl)
                         {
                             datamodel = new _2MouseRecordingDetailedModel();
@@ -1091,6 +1113,8 @@ namespace MouseComboDevice360King.StaticForm
                             datamodel.Content = $"键盘右Win键按下：0x5C";
                             FileObc.Add(datamodel);
                         }
+                        //修饰键在按键抬起时松开，双击的第二次按下前再按下一次
+                        var keysdown = FileObc.Skip(keysIndex).ToList();
                         if (h.KeyCode != (int)System.Windows.Input.Key.None)
                         {
                             var key = (System.Windows.Input.Key)h.KeyCode;
@@ -1156,6 +1180,10 @@ namespace MouseComboDevice360King.StaticForm
                                         Content = $"ms15"
                                     };
                                     FileObc.Add(ms1);
+                                    foreach (var item in keysdown)
+                                    {
+                                        FileObc.Add(new _2MouseRecordingDetailedModel() { Action = item.Action, Values = item.Values, Content = item.Content });
+                                    }
                                     datamodel = new _2MouseRecordingDetailedModel();
                                     datamodel.Action = $"键盘{key}键按下";
                                     datamodel.Values = $"-,-";

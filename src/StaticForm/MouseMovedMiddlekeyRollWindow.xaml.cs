@@ -25,8 +25,9 @@ namespace MouseComboDevice360King.StaticForm
             CmbRollerType.ItemsSource = AssemblyInfoHelpBase.ListRollerTypeArray;
             CmbRollingDirection.ItemsSource = AssemblyInfoHelpBase.ListRollingDirectionArray;
 
+            //编辑副本，滚动方向等只在确定时通过 ConfirmChange 交回，取消或关闭时传入的参数不变
             if (mouseMoved != null)
-                MiddlekeyRollModels = mouseMoved;
+                MiddlekeyRollModels = new MouseMovedMiddlekeyRollModels() { MiddlekeyRollType = mouseMoved.MiddlekeyRollType, MiddlekeyRollDirectionType = mouseMoved.MiddlekeyRollDirectionType, RollSteps = mouseMoved.RollSteps, Ms = mouseMoved.Ms };
             else
                 MiddlekeyRollModels = new MouseMovedMiddlekeyRollModels();
             var direction = MiddlekeyRollModels.MiddlekeyRollDirectionType;

@@ -246,13 +246,13 @@ namespace MouseComboDevice360King.StaticForm
                     SerialNumber = FileModel.SerialNumber,
                 };
                 SaveChange?.Invoke(tempFile);
-            }
-            catch (Exception)
-            {
-            }
-            finally
-            {
                 this.Close();
+            }
+            catch (Exception err)
+            {
+                //保存失败时不关闭窗口，修改的数据还在，改好名称后可以再次保存
+                WarningMessageWindow window = new WarningMessageWindow(WarningMessageType.Prompt, "提示", "鼠标录制保存失败", $"鼠标录制没有保存，请检查名称后重试。{err.Message}");
+                window.ShowDialog();
             }
         }
 

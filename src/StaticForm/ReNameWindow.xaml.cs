@@ -52,15 +52,14 @@ namespace MouseComboDevice360King.StaticForm
                 string FileDirectory = System.IO.Path.GetDirectoryName(FilePath);
                 string FileName = Path.Combine(FileDirectory, tbkReName.Text + tbkExtension.Text);
                 ConfirmNameChanged?.Invoke(FileName.Trim());
+                this.Close();
                 return;
             }
-            catch
+            catch (Exception err)
             {
-
-            }
-            finally
-            {
-                this.Close();
+                //重命名失败时不关闭窗口，提示后可以改好名称再确定
+                WarningMessageWindow window = new WarningMessageWindow(GlobalEnumHelpBase.WarningMessageType.Prompt, "提示", "重命名失败", $"文件没有重命名，请检查名称后重试。{err.Message}");
+                window.ShowDialog();
             }
         }
 
