@@ -1306,9 +1306,9 @@ namespace MouseComboDevice360King.StaticForm
                                 //0xA2 = ctrl | 49 = F = LookUp
                                 val = 49;
                                 datamodel = new _2MouseRecordingDetailedModel();
-                                datamodel.Action = $"快捷按键Ctrl+F(保存)";
+                                datamodel.Action = $"快捷按键Ctrl+F(查找)";
                                 datamodel.Values = $"-,-";
-                                datamodel.Content = $"快捷按键Ctrl+F(保存)：0xA2,{val}";
+                                datamodel.Content = $"快捷按键Ctrl+F(查找)：0xA2,{val}";
                                 break;
                             case ShortcutButtonTypeEnum.DisplayDesktop:
                                 //0x5B = win | 47 = D = DisplayDesktop
