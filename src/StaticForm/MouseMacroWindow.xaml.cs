@@ -58,7 +58,7 @@ namespace MouseComboDevice360King.StaticForm
                 if (string.IsNullOrWhiteSpace(FilePath))
                 {
                     tbkReName.Text = $"鼠标宏-{DateTime.Now:yyyyMMddHHmmssfff}";
-                    tbkExtension.Text = ".qfwjb";
+                    tbkExtension.Text = AssemblyInfoHelpBase.Qfwjbsuffix;
                     return;
                 }
                 tbkReName.Text = Path.GetFileNameWithoutExtension(FilePath);
@@ -211,7 +211,7 @@ namespace MouseComboDevice360King.StaticForm
                     }
                     if (string.IsNullOrWhiteSpace(tbkExtension.Text))
                     {
-                        tbkExtension.Text = ".qfwjb";
+                        tbkExtension.Text = AssemblyInfoHelpBase.Qfwjbsuffix;
                     }
                     TempFilePath = Path.Combine(fileparentPath, $"{tbkReName.Text.Trim()}{tbkExtension.Text.Trim()}");
                     if (File.Exists(TempFilePath))
@@ -1264,7 +1264,7 @@ namespace MouseComboDevice360King.StaticForm
                         {
                             case ShortcutButtonTypeEnum.Copy:
                                 //0xA2 = ctrl | 46 = C
-                                val = 46;
+                                val = (int)Key.C;
                                 datamodel = new _2MouseRecordingDetailedModel();
                                 datamodel.Action = $"快捷按键Ctrl+C(复制)";
                                 datamodel.Values = $"-,-";
@@ -1272,7 +1272,7 @@ namespace MouseComboDevice360King.StaticForm
                                 break;
                             case ShortcutButtonTypeEnum.Paste:
                                 //0xA2 = ctrl | 65 = V
-                                val = 65;
+                                val = (int)Key.V;
                                 datamodel = new _2MouseRecordingDetailedModel();
                                 datamodel.Action = $"快捷按键Ctrl+V(粘贴)";
                                 datamodel.Values = $"-,-";
@@ -1280,7 +1280,7 @@ namespace MouseComboDevice360King.StaticForm
                                 break;
                             case ShortcutButtonTypeEnum.Shear:
                                 //0xA2 = ctrl | 67 = X
-                                val = 67;
+                                val = (int)Key.X;
                                 datamodel = new _2MouseRecordingDetailedModel();
                                 datamodel.Action = $"快捷按键Ctrl+X(剪切)";
                                 datamodel.Values = $"-,-";
@@ -1288,7 +1288,7 @@ namespace MouseComboDevice360King.StaticForm
                                 break;
                             case ShortcutButtonTypeEnum.SelectAll:
                                 //0xA2 = ctrl | 44 = A = SelectAll
-                                val = 44;
+                                val = (int)Key.A;
                                 datamodel = new _2MouseRecordingDetailedModel();
                                 datamodel.Action = $"快捷按键Ctrl+A(全选)";
                                 datamodel.Values = $"-,-";
@@ -1296,7 +1296,7 @@ namespace MouseComboDevice360King.StaticForm
                                 break;
                             case ShortcutButtonTypeEnum.Save:
                                 //0xA2 = ctrl | 62 = S = Save
-                                val = 62;
+                                val = (int)Key.S;
                                 datamodel = new _2MouseRecordingDetailedModel();
                                 datamodel.Action = $"快捷按键Ctrl+S(保存)";
                                 datamodel.Values = $"-,-";
@@ -1304,7 +1304,7 @@ namespace MouseComboDevice360King.StaticForm
                                 break;
                             case ShortcutButtonTypeEnum.LookUp:
                                 //0xA2 = ctrl | 49 = F = LookUp
-                                val = 49;
+                                val = (int)Key.F;
                                 datamodel = new _2MouseRecordingDetailedModel();
                                 datamodel.Action = $"快捷按键Ctrl+F(查找)";
                                 datamodel.Values = $"-,-";
@@ -1312,7 +1312,7 @@ namespace MouseComboDevice360King.StaticForm
                                 break;
                             case ShortcutButtonTypeEnum.DisplayDesktop:
                                 //0x5B = win | 47 = D = DisplayDesktop
-                                val = 47;
+                                val = (int)Key.D;
                                 datamodel = new _2MouseRecordingDetailedModel();
                                 datamodel.Action = $"快捷按键Win+D(显示桌面)";
                                 datamodel.Values = $"-,-";

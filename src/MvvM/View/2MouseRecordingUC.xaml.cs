@@ -107,7 +107,7 @@ namespace MouseComboDevice360King.MvvM.View
                 this.cmb1.ItemsSource = AssemblyInfoHelpBase.ListArray3;
                 cmb1.SelectedIndex = 0; //默认选中
 
-                tbxName.Text = $"鼠标录制-{DateTime.Now:yyyyMMddHHmmssfff}{".qfwlz"}";
+                tbxName.Text = $"鼠标录制-{DateTime.Now:yyyyMMddHHmmssfff}{AssemblyInfoHelpBase.Qfwlzsuffix}";
                 Cbx_CheckBoxClick.IsChecked = true;
                 Cbx_CheckMotionInterval.IsChecked = true;
                 Cbx_CheckRollerSliding.IsChecked = true;
@@ -356,7 +356,7 @@ namespace MouseComboDevice360King.MvvM.View
                     this.BtnStartRecording.Content = $"开始录制({AssemblyInfoHelpBase.HelpBase.Hotkeys.KeyArray[1]})";
                     this.BtnStartRecording.Uid = "0";
                     MouseComboDevice360King.HelpBase.MouseRecorderHelpBase.StopRecording();
-                    tbxName.Text = $"鼠标录制-{DateTime.Now:yyyyMMddHHmmssfff}{".qfwlz"}";
+                    tbxName.Text = $"鼠标录制-{DateTime.Now:yyyyMMddHHmmssfff}{AssemblyInfoHelpBase.Qfwlzsuffix}";
                     if (File.Exists(LogFilePath))
                     {
                         MouseComboDevice360King.MvvM.VM._2MouseRecordingFileModel temp = new MouseComboDevice360King.MvvM.VM._2MouseRecordingFileModel() { FilePath = LogFilePath, FileName = System.IO.Path.GetFileName(LogFilePath), HaseCodes = FileHelpBase.GetFileHash(LogFilePath), SerialNumber = VM.FileObc.Count, IsSelect = true };
