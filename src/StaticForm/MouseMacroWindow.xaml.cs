@@ -463,7 +463,7 @@ namespace MouseComboDevice360King.StaticForm
                         {
                             FileObc.Insert(index, newModel);
                         }
-                        // ✅ 重建序号
+                        // 重建序号
                         ReindexSerialNumbers();
                     }
                 }
@@ -841,7 +841,7 @@ namespace MouseComboDevice360King.StaticForm
                             {
                                 FileObc.Add(item);
                             }
-                            // ✅ 重建序号
+                            // 重建序号
                             ReindexSerialNumbers();
                         }
                     }
@@ -984,7 +984,7 @@ namespace MouseComboDevice360King.StaticForm
                         };
                         FileObc.Add(mstime);
 
-                        // ✅ 重建序号
+                        // 重建序号
                         ReindexSerialNumbers();
                     }
                 }
@@ -1214,7 +1214,7 @@ namespace MouseComboDevice360King.StaticForm
                             };
                             FileObc.Add(ms);
                         }
-                        // ✅ 重建序号
+                        // 重建序号
                         ReindexSerialNumbers();
                     }
                 }
@@ -1331,7 +1331,7 @@ namespace MouseComboDevice360King.StaticForm
                             };
                             FileObc.Add(ms);
                         }
-                        // ✅ 重建序号
+                        // 重建序号
                         ReindexSerialNumbers();
                     }
                 }
@@ -1392,7 +1392,7 @@ namespace MouseComboDevice360King.StaticForm
                                 };
                                 FileObc.Add(ms);
                             }
-                            // ✅ 重建序号
+                            // 重建序号
                             ReindexSerialNumbers();
                         }
                     }
@@ -1449,7 +1449,7 @@ namespace MouseComboDevice360King.StaticForm
                                 };
                                 FileObc.Add(ms);
                             }
-                            // ✅ 重建序号
+                            // 重建序号
                             ReindexSerialNumbers();
                         }
                     }
@@ -1504,7 +1504,7 @@ namespace MouseComboDevice360King.StaticForm
                                 };
                                 FileObc.Add(ms);
                             }
-                            // ✅ 重建序号
+                            // 重建序号
                             ReindexSerialNumbers();
                         }
                     }
@@ -1560,7 +1560,7 @@ namespace MouseComboDevice360King.StaticForm
                         }
                         datamodel.Content = $"{datamodel.Action},{datamodel.Values}";
                         FileObc.Add(datamodel);
-                        // ✅ 重建序号
+                        // 重建序号
                         ReindexSerialNumbers();
                     }
                     catch
