@@ -140,7 +140,6 @@ namespace MouseComboDevice360King
             {
                 if (File.Exists(filePath))
                 {
-                    string folderPath = Path.GetDirectoryName(filePath);
                     Process.Start("explorer.exe", $"/select,\"{filePath}\"");
                 }
                 else if (Directory.Exists(filePath))

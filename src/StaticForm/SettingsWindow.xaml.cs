@@ -60,7 +60,7 @@ namespace MouseComboDevice360King.StaticForm
                 WarningMessageWindow w = new WarningMessageWindow(GlobalEnumHelpBase.WarningMessageType.Prompt, "提示", "修改了快捷键未保存，确定要保存吗?", "修改了快捷键未保存将不起作用，如果需要保存请点击“确定按钮”，如果不保存请点击“取消按钮”。");
                 try
                 {
-                    w.Owner = (this as Window);
+                    w.Owner = this;
                 }
                 catch { }
                 w.OnConfirmChange += () =>

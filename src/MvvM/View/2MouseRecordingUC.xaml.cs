@@ -100,7 +100,6 @@ namespace MouseComboDevice360King.MvvM.View
             {
                 MouseType = GlobalEnumHelpBase.MouseTypeEnum.Off;
                 this.listview.ItemsSource = VM.FileObc;
-                this.listview.ItemsSource = VM.FileObc;
 
                 Is_Loaded = true;
 
@@ -735,14 +734,14 @@ namespace MouseComboDevice360King.MvvM.View
                         var targetRow = dataGrid.InputHitTest(position) as DependencyObject;
                         while (targetRow != null && !(targetRow is System.Windows.Controls.DataGridRow))
                         {
-                            targetRow = System.Windows.Media.VisualTreeHelper.GetParent(targetRow as System.Windows.DependencyObject);
+                            targetRow = System.Windows.Media.VisualTreeHelper.GetParent(targetRow);
                         }
 
                         var targetItem = targetRow as System.Windows.Controls.DataGridRow;
                         if (targetItem != null)
                         {
                             // 获取目标行的位置
-                            var targetIndex = dataGrid.ItemContainerGenerator.IndexFromContainer(targetItem as System.Windows.DependencyObject);
+                            var targetIndex = dataGrid.ItemContainerGenerator.IndexFromContainer(targetItem);
 
                             // 获取源图片的位置
                             var sourceIndex = collection.IndexOf(image);

@@ -460,15 +460,13 @@ namespace MouseComboDevice360King.MvvM.View
                 switch (VM?.MumberOfRDType)
                 {
                     case NumberOfRDTypeEnum.MumberStop:
-                        string text2 = tbx1.Text ?? "1";
-                        if (uint.TryParse(text2, out uint value2))
+                        if (uint.TryParse(tbx1.Text ?? "1", out uint value2))
                         {
                             VM.ClicksCount = value2;
                         }
                         break;
                     case NumberOfRDTypeEnum.TimeStop:
-                        text2 = tbx1.Text ?? "5";
-                        if (uint.TryParse(text2, out uint value3))
+                        if (uint.TryParse(tbx1.Text ?? "5", out uint value3))
                         {
                             VM.ClicksTime = value3;
                         }

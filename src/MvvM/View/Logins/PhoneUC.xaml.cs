@@ -203,8 +203,7 @@ namespace MouseComboDevice360King.MvvM.View.Logins
             try
             {
                 //获得焦点前的输入法
-                System.Globalization.CultureInfo tempCulture = this._originalInputLanguage;
-                this._inputLanguageManager.CurrentInputLanguage = tempCulture;
+                this._inputLanguageManager.CurrentInputLanguage = this._originalInputLanguage;
             }
             catch
             {
