@@ -18,11 +18,11 @@ namespace MouseComboDevice360King
 
         public static string Encrypt(string plainText)
         {
-            byte[] iv = new byte[8] { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
+            byte[] salt = new byte[8] { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
             byte[] inputBytes = Encoding.UTF8.GetBytes(plainText);
             using (Aes aes = Aes.Create())
             {
-                var pdb = new Rfc2898DeriveBytes(EncryptionKey, iv);
+                var pdb = new Rfc2898DeriveBytes(EncryptionKey, salt);
                 aes.Key = pdb.GetBytes(32);
                 aes.IV = pdb.GetBytes(16);
 
@@ -39,11 +39,11 @@ namespace MouseComboDevice360King
         }
         public static string Decrypt(string encryptedText)
         {
-            byte[] iv = new byte[8] { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
+            byte[] salt = new byte[8] { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
             byte[] encryptedBytes = Convert.FromBase64String(encryptedText);
             using (Aes aes = Aes.Create())
             {
-                var pdb = new Rfc2898DeriveBytes(EncryptionKey, iv);
+                var pdb = new Rfc2898DeriveBytes(EncryptionKey, salt);
                 aes.Key = pdb.GetBytes(32);
                 aes.IV = pdb.GetBytes(16);
                 using (MemoryStream ms = new MemoryStream())

@@ -79,10 +79,10 @@ namespace MouseComboDevice360King.StaticForm
 
         private void btnConfirm_Click(object sender, RoutedEventArgs e)
         {
-            int num = 0;
-            if (int.TryParse(tbxRollSteps.Text, out num))
+            int rollSteps = 0;
+            if (int.TryParse(tbxRollSteps.Text, out rollSteps))
             {
-                MiddlekeyRollModels.RollSteps = num;
+                MiddlekeyRollModels.RollSteps = rollSteps;
             }
             else {
                 MiddlekeyRollModels.RollSteps = 1;

@@ -72,10 +72,10 @@ namespace MouseComboDevice360King.StaticForm
             this.WindowState = WindowState.Normal;
         }
 
-        private void SelectCoordinate_GetCursorPosChange(int arg1, int arg2, IntPtr intPtr)
+        private void SelectCoordinate_GetCursorPosChange(int x, int y, IntPtr intPtr)
         {
-            tbxX.Text = arg1.ToString();
-            tbxY.Text = arg2.ToString();
+            tbxX.Text = x.ToString();
+            tbxY.Text = y.ToString();
         }
 
         private void btnConfirm_Click(object sender, RoutedEventArgs e)

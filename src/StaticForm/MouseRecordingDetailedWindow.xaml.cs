@@ -334,13 +334,13 @@ namespace MouseComboDevice360King.StaticForm
                 var btn = sender as Button;
                 if (btn != null)
                 {
-                    var tempdel = FileObc.Where(w => w.SerialNumber == int.Parse(btn.Uid)).FirstOrDefault();
-                    if (tempdel != null)
+                    var copySource = FileObc.Where(w => w.SerialNumber == int.Parse(btn.Uid)).FirstOrDefault();
+                    if (copySource != null)
                     {
                         // 找到该条目的索引
-                        int tempindex = FileObc.IndexOf(tempdel);
+                        int tempindex = FileObc.IndexOf(copySource);
                         var tempModel = new _2MouseRecordingDetailedModel {
-                            Action = tempdel.Action, Content = tempdel.Content, Values = tempdel.Values,
+                            Action = copySource.Action, Content = copySource.Content, Values = copySource.Values,
                         };
                         if (tempindex >= FileObc.Count)
                         {

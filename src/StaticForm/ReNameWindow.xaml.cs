@@ -50,8 +50,8 @@ namespace MouseComboDevice360King.StaticForm
             try
             {
                 string FileDirectory = System.IO.Path.GetDirectoryName(FilePath);
-                string FileName = Path.Combine(FileDirectory, tbkReName.Text + tbkExtension.Text);
-                ConfirmNameChanged?.Invoke(FileName.Trim());
+                string newFilePath = Path.Combine(FileDirectory, tbkReName.Text + tbkExtension.Text);
+                ConfirmNameChanged?.Invoke(newFilePath.Trim());
                 this.Close();
                 return;
             }

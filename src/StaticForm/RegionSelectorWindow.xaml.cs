@@ -331,19 +331,19 @@ namespace MouseComboDevice360King.StaticForm
             {
                 //界面坐标换算成屏幕像素（显示缩放大于100%时两者不同）
                 Matrix toDevice = PresentationSource.FromVisual(this).CompositionTarget.TransformToDevice;
-                int width = (int)(relativePointLeft.X * toDevice.M11);
-                int height = (int)(relativePointLeft.Y * toDevice.M22);
-                int width1 = (int)(relativePointRight.X * toDevice.M11);
-                int height1 = (int)(relativePointRight.Y * toDevice.M22);
+                int left = (int)(relativePointLeft.X * toDevice.M11);
+                int top = (int)(relativePointLeft.Y * toDevice.M22);
+                int right = (int)(relativePointRight.X * toDevice.M11);
+                int bottom = (int)(relativePointRight.Y * toDevice.M22);
 
                 //需要截图的尺寸
-                int width2 = width1 - width;
-                int height2 = height1 - height;
-                using (Bitmap bitmap = new Bitmap(width2, height2))
+                int width = right - left;
+                int height = bottom - top;
+                using (Bitmap bitmap = new Bitmap(width, height))
                 {
                     using (Graphics g = Graphics.FromImage(bitmap))
                     {
-                        g.CopyFromScreen(width, height, 0, 0, new System.Drawing.Size(width2, height2));
+                        g.CopyFromScreen(left, top, 0, 0, new System.Drawing.Size(width, height));
                     }
                     filePath = System.IO.Path.Combine(AssemblyInfoHelpBase.RegionalImagePath, $"Regional_screenshot{DateTime.Now:yyyyMMddhhmmssfff}.png");
                     bitmap.Save(filePath, ImageFormat.Png);

@@ -717,11 +717,11 @@ namespace MouseComboDevice360King.MvvM.View
             try
             {
                 // 获取拖放的数据
-                var image = e.Data.GetData(typeof(MouseComboDevice360King.MvvM.VM._2MouseRecordingFileModel)) as MouseComboDevice360King.MvvM.VM._2MouseRecordingFileModel;
+                var draggedItem = e.Data.GetData(typeof(MouseComboDevice360King.MvvM.VM._2MouseRecordingFileModel)) as MouseComboDevice360King.MvvM.VM._2MouseRecordingFileModel;
                 // 获取目标 DataGrid
                 var dataGrid = sender as System.Windows.Controls.DataGrid;
 
-                if (image != null && dataGrid != null)
+                if (draggedItem != null && dataGrid != null)
                 {
                     // 获取绑定的 ObservableCollection
                     var collection = dataGrid.ItemsSource as ObservableCollection<MouseComboDevice360King.MvvM.VM._2MouseRecordingFileModel>;
@@ -743,8 +743,8 @@ namespace MouseComboDevice360King.MvvM.View
                             // 获取目标行的位置
                             var targetIndex = dataGrid.ItemContainerGenerator.IndexFromContainer(targetItem);
 
-                            // 获取源图片的位置
-                            var sourceIndex = collection.IndexOf(image);
+                            // 获取拖动条目的位置
+                            var sourceIndex = collection.IndexOf(draggedItem);
 
                             // 确保索引有效
                             if (sourceIndex >= 0 && targetIndex >= 0 && sourceIndex != targetIndex)
@@ -755,11 +755,11 @@ namespace MouseComboDevice360King.MvvM.View
                                 // 插入到新的位置
                                 if (targetIndex >= collection.Count)
                                 {
-                                    collection.Add(image);
+                                    collection.Add(draggedItem);
                                 }
                                 else
                                 {
-                                    collection.Insert(targetIndex, image);
+                                    collection.Insert(targetIndex, draggedItem);
                                 }
                             }
                         }
@@ -788,12 +788,12 @@ namespace MouseComboDevice360King.MvvM.View
                     if (temp != null)
                     {
                         MainWindow.Pub_Initialize.MaskinVis.Visibility = Visibility.Visible;
-                        var temp1 = new ReNameWindow(temp.FilePath);
-                        temp1.ConfirmNameChanged += (filePath) =>
+                        var reNameWindow = new ReNameWindow(temp.FilePath);
+                        reNameWindow.ConfirmNameChanged += (filePath) =>
                         {
                             temp.SetFilePath(filePath);
                         };
-                        temp1.ShowDialog();
+                        reNameWindow.ShowDialog();
                         MainWindow.Pub_Initialize.MaskinVis.Visibility = Visibility.Hidden;
                     }
                 }
@@ -842,8 +842,8 @@ namespace MouseComboDevice360King.MvvM.View
                 {
                     MainWindow.Pub_Initialize.MaskinVis.Visibility = Visibility.Visible;
                     var temp = VM?.FileObc?.FirstOrDefault(w => w.FilePath == btn.Uid);
-                    var temp1 = new MouseRecordingDetailedWindow(temp);
-                    temp1.SaveChange += (s) =>
+                    var detailedWindow = new MouseRecordingDetailedWindow(temp);
+                    detailedWindow.SaveChange += (s) =>
                     {
                         //保存后的逻辑
                         temp.FilePath = s.FilePath;
@@ -859,7 +859,7 @@ namespace MouseComboDevice360King.MvvM.View
                         }
                         normalUser.ShowDialog();
                     };
-                    temp1.ShowDialog();
+                    detailedWindow.ShowDialog();
                     MainWindow.Pub_Initialize.MaskinVis.Visibility = Visibility.Hidden;
                 }
             }

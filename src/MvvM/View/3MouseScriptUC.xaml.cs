@@ -85,10 +85,10 @@ namespace MouseComboDevice360King.MvvM.View
                 {
                     try
                     {
-                        var findText = Directory.GetFileSystemEntries(tempDirectory, "*.qfwjb", SearchOption.TopDirectoryOnly);
-                        if (findText != null)
+                        var files = Directory.GetFileSystemEntries(tempDirectory, "*.qfwjb", SearchOption.TopDirectoryOnly);
+                        if (files != null)
                         {
-                            foreach (var item in findText)
+                            foreach (var item in files)
                             {
                                 try
                                 {

@@ -235,10 +235,10 @@ namespace MouseComboDevice360King.MvvM.View
         {
             try
             {
-                var ms = VM.KeyboardsObc.FirstOrDefault(w => w.VM == obj);
-                if (ms != null)
+                var itemUC = VM.KeyboardsObc.FirstOrDefault(w => w.VM == obj);
+                if (itemUC != null)
                 {
-                    VM.KeyboardsObc.Remove(ms);
+                    VM.KeyboardsObc.Remove(itemUC);
                     RecalculateCodes();
                 }
             }
@@ -469,15 +469,15 @@ namespace MouseComboDevice360King.MvvM.View
                         if (!AssemblyInfoHelpBase.IsKeyBoardRecording || Thread.CurrentThread != RunThread) break;
                         if (item.VM != null)
                         {
-                            _4KeyboardConnectionItemVM ms = item.VM;
-                            var kcs = ms.KeysCodesArray;
+                            _4KeyboardConnectionItemVM itemVM = item.VM;
+                            var kcs = itemVM.KeysCodesArray;
                             if (kcs == null || kcs?.Count <= 0) continue;
                             foreach (var kc in kcs)
                             {
                                 try
                                 {
                                     if (!AssemblyInfoHelpBase.IsKeyBoardRecording || Thread.CurrentThread != RunThread) break;
-                                    KeyBoardHelpBase.SendKeyCombination(kc.Modifiers, kc.Key, ms.LongPressMSCode);
+                                    KeyBoardHelpBase.SendKeyCombination(kc.Modifiers, kc.Key, itemVM.LongPressMSCode);
                                 }
                                 catch
                                 {
@@ -485,7 +485,7 @@ namespace MouseComboDevice360King.MvvM.View
                                 }
                             }
 
-                            Thread.Sleep((int)ms.SpaceMSCode);
+                            Thread.Sleep((int)itemVM.SpaceMSCode);
                         }
                     }
                     catch

@@ -134,13 +134,13 @@ namespace MouseComboDevice360King.MvvM.View.Logins
             using (var rng = new System.Security.Cryptography.RNGCryptoServiceProvider()) rng.GetBytes(randomBytes);
             this.VerificationCode = 1000 + (int)(BitConverter.ToUInt32(randomBytes, 0) % 9000);
             this.VerificationPhone = this.txtPhoneNum.Text.Trim();
-            string nresponse = HttpHelper.ToFormUrlEncodedString(new Dictionary<string, string>
+            string smsPostData = HttpHelper.ToFormUrlEncodedString(new Dictionary<string, string>
             {
                 { "code", VerificationCode.ToString() },
                 { "phone", this.txtPhoneNum.Text.Trim() },
                 { "pdfkey", "YOUR_SMS_KEY" }
             });
-            HttpHelper.PostFormUrlEncoded("http://www.service.example/newproject/phonesms.ashx", nresponse);
+            HttpHelper.PostFormUrlEncoded("http://www.service.example/newproject/phonesms.ashx", smsPostData);
 
             Task.Factory.StartNew(() =>
             {

@@ -73,22 +73,22 @@ namespace MouseComboDevice360King.MvvM.View.Logins
                 System.Windows.Forms.Panel panel = new System.Windows.Forms.Panel();
                 this.GridQR.Children.Add(windowsFormsHost);
                 panel.Controls.Add(browser_wxcode2);
-                string documentPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+                string localAppDataPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
                 string firefoxProfilePath = @"Geckofx\DefaultProfile\cert8.db";
-                string temp = System.IO.Path.Combine(documentPath, firefoxProfilePath);
+                string profileCertPath = System.IO.Path.Combine(localAppDataPath, firefoxProfilePath);
 
                 //获取当前程序路径
-                string RedirFilePath = AssemblyInfoHelpBase.BaseDirectory;
+                string bundledCertPath = AssemblyInfoHelpBase.BaseDirectory;
                 //链接新字符
-                RedirFilePath = System.IO.Path.Combine(RedirFilePath, "Tool\\cert8.db");
+                bundledCertPath = System.IO.Path.Combine(bundledCertPath, "Tool\\cert8.db");
 
-                if (File.Exists(temp))
+                if (File.Exists(profileCertPath))
                 {
-                    File.Copy(RedirFilePath, temp, true);
+                    File.Copy(bundledCertPath, profileCertPath, true);
                 }
                 else
                 {
-                    File.Copy(RedirFilePath, temp);
+                    File.Copy(bundledCertPath, profileCertPath);
                 }
                 windowsFormsHost.Child = panel;
             }
