@@ -6,7 +6,6 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using MouseComboDevice360King.MvvM.VM;
 using MouseComboDevice360King.MvvM.View;
-using System.Timers;
 using System.ComponentModel;
 using MouseComboDevice360King.MvvM.Model;
 
@@ -80,7 +79,7 @@ namespace MouseComboDevice360King.StaticForm
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void Timer_Elapsed(object sender, EventArgs e)
+        private void Timer_Tick(object sender, EventArgs e)
         {
             timer.Stop();
             var dictionary = this.VM.KeyCombinationArray
@@ -217,7 +216,7 @@ namespace MouseComboDevice360King.StaticForm
                 #region 定时检查快捷键是否有冲突
                 timer = new System.Windows.Threading.DispatcherTimer();
                 timer.Interval = TimeSpan.FromSeconds(1);//1秒，触发时先停止，每次不重复计数
-                timer.Tick += Timer_Elapsed;
+                timer.Tick += Timer_Tick;
                 timer.Start();
 
                 #endregion
@@ -465,7 +464,7 @@ namespace MouseComboDevice360King.StaticForm
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void tbkKeyboardTapping_PreviewKeyDown(object sender, KeyEventArgs e)
+        private void tbxKeyboardTappingStartOrEnd_PreviewKeyDown(object sender, KeyEventArgs e)
         {
             try
             {

@@ -37,7 +37,7 @@ namespace MouseComboDevice360King.MvvM.View
             //初始化VM
             VM = new _3MouseScriptVM();
             tbx1.SetValue(InputMethod.IsInputMethodEnabledProperty, false);
-            tbx1.PreviewTextInput += Tbk1_PreviewTextInput;
+            tbx1.PreviewTextInput += Tbx1_PreviewTextInput;
             //绑定控件
             DataContext = VM;
             VM.FileObc.CollectionChanged += FileObc_CollectionChanged;
@@ -59,7 +59,7 @@ namespace MouseComboDevice360King.MvvM.View
                 }
             });
         }
-        private void Tbk1_PreviewTextInput(object sender, TextCompositionEventArgs e)
+        private void Tbx1_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
             try
             {

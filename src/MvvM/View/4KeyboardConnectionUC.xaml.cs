@@ -118,17 +118,12 @@ namespace MouseComboDevice360King.MvvM.View
             btnEndConnectDotsKeyboard.Content = $"结束连点({AssemblyInfoHelpBase.HelpBase.Hotkeys.KeyArray[5]})";
         }
 
-        private void cmb1_SelectionChanged(object sender, SelectionChangedEventArgs e)
-        {
-
-        }
-
         /// <summary>
         /// 按键执行的方式选择变更事件
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void cmb2_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void cmb1_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             var kpv = cmb1.SelectedItem as GlobalComboBox;
             if (kpv != null)
