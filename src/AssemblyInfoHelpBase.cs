@@ -214,7 +214,7 @@ namespace MouseComboDevice360King
         /// 自定义间隔/固定时长间隔
         /// </summary>
         /// <returns></returns>
-        static List<GlobalComboBox> SetListArray1()
+        static List<GlobalComboBox> SetListClickIntervalArray()
         {
             List<GlobalComboBox> list = new List<GlobalComboBox>()
             {
@@ -224,12 +224,12 @@ namespace MouseComboDevice360King
             };
             return list;
         }
-        public static List<GlobalComboBox> ListArray1 = SetListArray1();
+        public static List<GlobalComboBox> ListClickIntervalArray = SetListClickIntervalArray();
         /// <summary>
         /// 自定义次数
         /// </summary>
         /// <returns></returns>
-        static List<GlobalComboBox> SetListArray2()
+        static List<GlobalComboBox> SetListStopTypeArray()
         {
             List<GlobalComboBox> list = new List<GlobalComboBox>()
             {
@@ -239,12 +239,12 @@ namespace MouseComboDevice360King
             };
             return list;
         }
-        public static List<GlobalComboBox> ListArray2 = SetListArray2();
+        public static List<GlobalComboBox> ListStopTypeArray = SetListStopTypeArray();
         /// <summary>
         /// 自定义次数
         /// </summary>
         /// <returns></returns>
-        static List<GlobalComboBox> SetListArray3()
+        static List<GlobalComboBox> SetListRunTypeArray()
         {
             List<GlobalComboBox> list = new List<GlobalComboBox>()
             {
@@ -254,7 +254,7 @@ namespace MouseComboDevice360King
             };
             return list;
         }
-        public static List<GlobalComboBox> ListArray3 = SetListArray3();
+        public static List<GlobalComboBox> ListRunTypeArray = SetListRunTypeArray();
 
 
         //声明一个区域

@@ -70,9 +70,9 @@ namespace MouseComboDevice360King.MvvM.View
                 Is_Loaded = true;
                 cmb1.ItemsSource = AssemblyInfoHelpBase.ListMouseButtonArray;
                 cmb1.SelectedIndex = 0;
-                cmb2.ItemsSource = AssemblyInfoHelpBase.ListArray1;
+                cmb2.ItemsSource = AssemblyInfoHelpBase.ListClickIntervalArray;
                 cmb2.SelectedIndex = 0;
-                cmb3.ItemsSource = AssemblyInfoHelpBase.ListArray2;
+                cmb3.ItemsSource = AssemblyInfoHelpBase.ListStopTypeArray;
                 cmb3.SelectedIndex = 0;
             }
 

@@ -103,7 +103,7 @@ namespace MouseComboDevice360King.MvvM.View
 
                 Is_Loaded = true;
 
-                this.cmb1.ItemsSource = AssemblyInfoHelpBase.ListArray3;
+                this.cmb1.ItemsSource = AssemblyInfoHelpBase.ListRunTypeArray;
                 cmb1.SelectedIndex = 0; //默认选中
 
                 tbxName.Text = $"鼠标录制-{DateTime.Now:yyyyMMddHHmmssfff}{AssemblyInfoHelpBase.Qfwlzsuffix}";

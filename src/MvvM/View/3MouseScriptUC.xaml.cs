@@ -78,7 +78,7 @@ namespace MouseComboDevice360King.MvvM.View
             if (!Is_Loaded)
             {
                 Is_Loaded = true;
-                cmb1.ItemsSource = AssemblyInfoHelpBase.ListArray3;
+                cmb1.ItemsSource = AssemblyInfoHelpBase.ListRunTypeArray;
                 cmb1.SelectedIndex = 0;
                 var tempDirectory = Path.Combine(AssemblyInfoHelpBase.DesktopPath, "鼠标宏");
                 if (Directory.Exists(tempDirectory))

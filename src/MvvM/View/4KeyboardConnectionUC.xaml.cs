@@ -110,7 +110,7 @@ namespace MouseComboDevice360King.MvvM.View
             {
                 this.MouseType = GlobalEnumHelpBase.MouseTypeEnum.Off;
                 Is_Loaded = true;
-                cmb1.ItemsSource = AssemblyInfoHelpBase.ListArray3;
+                cmb1.ItemsSource = AssemblyInfoHelpBase.ListRunTypeArray;
                 cmb1.SelectedIndex = 0;
             }
 
